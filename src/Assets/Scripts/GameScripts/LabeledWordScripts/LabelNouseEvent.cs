@@ -1,0 +1,8 @@
+using EduUtils.Events;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+public class LabelNouseEvent : GenericMouseEvent<LabeledWord> {
+
+}

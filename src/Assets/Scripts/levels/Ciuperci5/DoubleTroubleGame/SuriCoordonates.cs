@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SuriCoordonates : MonoBehaviour {
+    public int xCoord;
+    public int yCoord;
+}

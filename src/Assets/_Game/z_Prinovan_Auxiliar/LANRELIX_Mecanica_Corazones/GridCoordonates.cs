@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class GridCoordonates : MonoBehaviour {
+
+	public int xCoord;
+	public int yCoord;
+
+}

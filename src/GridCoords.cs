@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GridCoords : MonoBehaviour {
+	public int x, y;
+
+}

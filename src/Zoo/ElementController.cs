@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ElementController : MonoBehaviour {
+	public int xCoord;
+	public int yCoord;
+	public bool pointsGiven = false;
+}
