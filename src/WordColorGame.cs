@@ -129,7 +129,7 @@ public class WordColorGame : DetectiveGameBaseClass {
 		}
 	}
 
-	private void GoodChoice(Vector3 targetPosition, uint currentSpriteIndex) {
+	private void GoodChoice(Vector3 targetPosition, int currentSpriteIndex) {
 		this.selectedLabel.colorSprite.CurrentChildIndex = currentSpriteIndex;
 		this.sManager.Play(goodFXClip);
 		points += pointsPerLabel;

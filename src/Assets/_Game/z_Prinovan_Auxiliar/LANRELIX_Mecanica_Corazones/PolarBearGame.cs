@@ -3,6 +3,7 @@ using EduUtils.Interface;
 using EduUtils.GameUtil;
 using EduUtils.Events;
 using EduUtils.Visual;
+using EduUtils.Sound;
 using DG.Tweening;
 using UnityEngine.Events;
 

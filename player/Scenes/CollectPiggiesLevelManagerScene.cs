@@ -1,0 +1,70 @@
+// Collect Piggies: two levels of a 4 x 4 ice grid; the piggy slides until a crate or the edge stops it.
+using UnityEngine;
+using EduUtils.Visual;
+using static Scenes.Scene;
+
+namespace Scenes {
+
+	public static class CollectPiggiesLevelManagerScene {
+		public static MonoBehaviour Build() {
+			CollectPiggiesLevelManager game = Obj("CollectPiggiesLevelManager").AddComponent<CollectPiggiesLevelManager>();
+			game.bg = Clip("bg", 30);
+			game.goodFX = Clip("goodFX");
+			game.clickFX = Clip("clickFX");
+			game.replayButton = Obj("replay", null, 7, 4);
+			Box(game.replayButton);
+			game.levels = new[] {
+				Level(game, "level1", 3, 0, new[] { 0, 2, 3, 2 }, new[] { 1, 1 }, 2, 3),
+				Level(game, "level2", 3, 2, new[] { 2, 0, 2, 3 }, new[] { 1, 2 }, 0, 0)
+			};
+			return game;
+		}
+
+		// pigs and crates are (row, col) pairs
+		private static CollectPiggies Level(CollectPiggiesLevelManager game, string name, int row, int col, int[] pigs, int[] crates, int starRow, int starCol) {
+			GameObject root = Obj(name);
+			CollectPiggies level = root.AddComponent<CollectPiggies>();
+			level.mainScript = game;
+			level.goodEffectPrefab = Effect("goodEffect");
+			level.starEffectPrefab = Effect("starEffect");
+			level.grid = Obj("grid", root.transform).AddComponent<GridRep>();
+			level.grid.rows = level.grid.cols = 4;
+			for (int r = 0; r < 4; r++) {
+				for (int c = 0; c < 4; c++) Obj("cell_" + r + "_" + c, level.grid.transform, c * 1.5f - 2.25f, 2.25f - r * 1.5f);
+			}
+			level.piggy = Piece("piggy", root, row, col);
+			Box(level.piggy, 0.5f, 0.5f);
+			level.piggyAnimator = level.piggy.AddComponent<Animator>();
+			Body(level.piggy, true);
+			level.pigsToCollect = Pieces("pig", root, pigs, true);
+			level.crates = Pieces("crate", root, crates, false);
+			level.stars = Pieces("star", root, new[] { starRow, starCol }, true);
+			level.buttons = new GameObject[4];
+			string[] directions = { "up", "down", "left", "right" };
+			for (int i = 0; i < 4; i++) {
+				ObjectSequence button = Seq(directions[i], root.transform, 5 + i * 1.2f, -4, "normal", "pressed");
+				Box(button.gameObject);
+				level.buttons[i] = button.gameObject;
+			}
+			root.SetActive(false);
+			return level;
+		}
+
+		private static GameObject Piece(string name, GameObject root, int row, int col) {
+			GameObject piece = Obj(name, root.transform);
+			GridCoords coords = piece.AddComponent<GridCoords>();
+			coords.x = row;
+			coords.y = col;
+			return piece;
+		}
+
+		private static GameObject[] Pieces(string name, GameObject root, int[] cells, bool trigger) {
+			GameObject[] pieces = new GameObject[cells.Length / 2];
+			for (int i = 0; i < pieces.Length; i++) {
+				pieces[i] = Piece(name + (i + 1), root, cells[2 * i], cells[2 * i + 1]);
+				if (trigger) Box(pieces[i], 0.5f, 0.5f, true);
+			}
+			return pieces;
+		}
+	}
+}

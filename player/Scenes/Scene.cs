@@ -1,0 +1,63 @@
+// What the scene builders share: plain objects, colliders, sequences, prefabs, sounds and effects.
+using UnityEngine;
+using EduUtils.Visual;
+
+namespace Scenes {
+
+	public static class Scene {
+		private static GameObject prefabs;
+
+		public static GameObject Obj(string name, Transform parent = null, float x = 0, float y = 0) {
+			GameObject go = new GameObject(name);
+			if (parent != null) go.transform.SetParent(parent, false);
+			go.transform.localPosition = new Vector3(x, y);
+			return go;
+		}
+
+		public static BoxCollider2D Box(GameObject go, float w = 1, float h = 1, bool trigger = false) {
+			BoxCollider2D box = go.AddComponent<BoxCollider2D>();
+			box.size = new Vector2(w, h);
+			box.isTrigger = trigger;
+			return box;
+		}
+
+		public static Rigidbody2D Body(GameObject go, bool kinematic) {
+			Rigidbody2D body = go.AddComponent<Rigidbody2D>();
+			body.isKinematic = kinematic;
+			return body;
+		}
+
+		// An ObjectSequence whose children are named as given, the first one shown.
+		public static ObjectSequence Seq(string name, Transform parent, float x, float y, params string[] children) {
+			ObjectSequence seq = Obj(name, parent, x, y).AddComponent<ObjectSequence>();
+			seq.children = new GameObject[children.Length];
+			for (int i = 0; i < children.Length; i++) seq.children[i] = Obj(children[i], seq.transform);
+			seq.setCurrentChildIndex(0);
+			return seq;
+		}
+
+		public static ObjectSequence Digit(string name, Transform parent, float x, float y) {
+			return Seq(name, parent, x, y, "0", "1", "2", "3", "4", "5", "6", "7", "8", "9");
+		}
+
+		// A prefab is kept out of the scene, under an inactive holder; its copies are active.
+		public static T Prefab<T>(T component) where T : Component {
+			if (prefabs == null) {
+				prefabs = new GameObject("prefabs");
+				prefabs.SetActive(false);
+			}
+			component.transform.SetParent(prefabs.transform, false);
+			return component;
+		}
+
+		public static ParticleSystemCleaner Effect(string name, float seconds = 0.5f) {
+			GameObject go = new GameObject(name);
+			go.AddComponent<ParticleSystem>().duration = seconds;
+			return Prefab(go.AddComponent<ParticleSystemCleaner>());
+		}
+
+		public static AudioClip Clip(string name, float seconds = 0.5f) {
+			return AudioClip.Create(name, (int)(seconds * 44100), 1, 44100, false);
+		}
+	}
+}
