@@ -156,7 +156,7 @@ namespace UnityEngine {
 				List<Component> dying = new List<Component>();
 				foreach (Object o in queue) {
 					GameObject go = o as GameObject;
-					if (o.destroyed) continue;
+					if (o == null) continue;
 					if (go == null) {
 						dying.Add((Component)o);
 						continue;
