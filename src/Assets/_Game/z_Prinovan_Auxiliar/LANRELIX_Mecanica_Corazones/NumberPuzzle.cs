@@ -253,6 +253,7 @@ public class NumberPuzzle : DetectiveGameBaseClass {
 						Debug.Log("GOOD CLICK");
 						this.sManager.Play(this.goodFXClip);
 						this.lvl2GoodClicks++;
+						this.canClick = false;
 						this.currentLvl2Clicked.GetComponent<ObjectSequence>().CurrentChild.GetComponent<SpriteRenderer>().color = Color.white;
 						this.currentLvl2Clicked.transform.DOMove(target.transform.position, 1.0f).SetEase(Ease.Linear).OnComplete(this.PieceMoveDone);
 					}
