@@ -23,16 +23,21 @@ namespace EduUtils.Characters {
 
 	// Flies right, flaps up on a click or space and falls otherwise; still while dead.
 	public class FlappyChar : MonoBehaviour {
-		public bool dead;
 		public float speed = 3;
 		public float flapSpeed = 5;
+		private bool isDead;
 		private float fall;
 
-		private void Update() {
-			if (dead) {
+		public bool dead {
+			get { return isDead; }
+			set {
+				isDead = value;
 				fall = 0;
-				return;
 			}
+		}
+
+		private void Update() {
+			if (dead) return;
 			fall += Physics2D.gravity.y * Time.deltaTime;
 			if (Input.GetMouseButtonDown(0) || Input.GetKeyDown(KeyCode.Space)) fall = flapSpeed;
 			transform.position += new Vector3(speed, fall) * Time.deltaTime;
