@@ -55,9 +55,9 @@ public class AnimalBuilderTests {
 		if (statue == animal.name + "Statue") Player.Click("left");
 		string wrong = Shown(game.statues).transform.GetChild(0).name;
 		Player.Click(wrong);
-		Assert.Null(GameObject.Find("heart2"));
+		Assert.Null(GameObject.Find("heart3"));
 		Player.Click(wrong);
-		Assert.NotNull(GameObject.Find("heart1"));
+		Assert.NotNull(GameObject.Find("heart2"));
 		Assert.Equal(10, game.points);
 	}
 }

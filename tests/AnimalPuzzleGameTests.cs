@@ -61,15 +61,15 @@ public class AnimalPuzzleGameTests {
 		string first = Halves()[0];
 		Player.Click(first);
 		Player.Click(Halves().First(h => Animal(h) != Animal(first)));
-		Assert.Null(GameObject.Find("heart2"));
+		Assert.Null(GameObject.Find("heart3"));
 		Assert.Equal(6, Halves().Length);
 		Assemble(Animal(first));
 		Answer(Result() + 1);
-		Assert.Null(GameObject.Find("heart1"));
+		Assert.Null(GameObject.Find("heart2"));
 		Assert.Equal("___", Number("answer"));
 		Answer(Result());
 		Assert.Equal(50, game.points);
-		Assert.NotNull(GameObject.Find("heart0"));
+		Assert.NotNull(GameObject.Find("heart1"));
 	}
 
 	[Fact]

@@ -15,7 +15,7 @@ public class ButterflyWordsTests {
 	}
 
 	private static int Hearts() {
-		Transform lifes = GameObject.Find("lifes").transform;
+		Transform lifes = GameObject.Find("lives").transform;
 		int shown = 0;
 		for (int i = 0; i < lifes.childCount; i++) shown += lifes.GetChild(i).gameObject.activeSelf ? 1 : 0;
 		return shown;

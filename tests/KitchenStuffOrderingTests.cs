@@ -24,7 +24,7 @@ public class KitchenStuffOrderingTests {
 	}
 
 	private static int Hearts() {
-		Transform hud = GameObject.Find("lifes").transform;
+		Transform hud = GameObject.Find("lives").transform;
 		return Enumerable.Range(0, hud.childCount).Count(i => hud.GetChild(i).gameObject.activeSelf);
 	}
 

@@ -13,7 +13,7 @@ public class NumberPuzzleTests {
 	}
 
 	private static int Hearts() {
-		Transform lifes = GameObject.Find("lifes").transform;
+		Transform lifes = GameObject.Find("lives").transform;
 		int shown = 0;
 		for (int i = 0; i < lifes.childCount; i++) shown += lifes.GetChild(i).gameObject.activeSelf ? 1 : 0;
 		return shown;
@@ -48,7 +48,7 @@ public class NumberPuzzleTests {
 		PlayCubes(false, 16);
 		Player.Wait(1.1f);
 		Assert.NotNull(GameObject.Find("level2"));
-		Assert.Null(GameObject.Find("lifes"));
+		Assert.Null(GameObject.Find("lives"));
 		Assert.Equal(96, game.points);
 		ObjectSequence first = game.pieces[0];
 		Vector3 start = first.transform.position;

@@ -19,7 +19,7 @@ public class WordColorGameTests {
 	}
 
 	private static int Hearts() {
-		Transform hud = GameObject.Find("lifes").transform;
+		Transform hud = GameObject.Find("lives").transform;
 		return Enumerable.Range(0, hud.childCount).Count(i => hud.GetChild(i).gameObject.activeSelf);
 	}
 

@@ -1,7 +1,6 @@
 // Animal Builder: six animals to spell by swapping their syllables, then to build from the parts of their statues.
 using System.Collections.Generic;
 using UnityEngine;
-using EduUtils.GameUtil;
 using EduUtils.Visual;
 using static Scenes.Scene;
 
@@ -18,9 +17,8 @@ namespace Scenes {
 			game.badFX = Clip("badFX");
 			game.clickFX = Clip("clickFX");
 			game.goodEffectPrefab = Effect("goodEffect");
-			game.starAndPoints = Obj("starAndPoints", null, -7, 4).AddComponent<StarAndPoints>();
-			game.lifeHUD = Obj("lifes", null, 6, 4).AddComponent<LifeHUD>();
-			for (int i = 0; i < 3; i++) Obj("heart" + i, game.lifeHUD.transform, i * 0.6f, 0);
+			game.starAndPoints = Points();
+			game.lifeHUD = Lives();
 			int n = words.Length;
 			game.statues = new GameObject[n];
 			game.animals = new GameObject[n];

@@ -1,6 +1,5 @@
 // Animal Puzzle: six halves of three animals on the board; each animal put together asks a sum or a difference.
 using UnityEngine;
-using EduUtils.GameUtil;
 using EduUtils.Visual;
 using static Scenes.Scene;
 
@@ -15,9 +14,8 @@ namespace Scenes {
 			game.goodFX = Clip("goodFX");
 			game.badFX = Clip("badFX");
 			game.clickFX = Clip("clickFX");
-			game.starAndPoints = Obj("starAndPoints", null, -7, 4).AddComponent<StarAndPoints>();
-			game.lifeHUD = Obj("lifes", null, 6, 4).AddComponent<LifeHUD>();
-			for (int i = 0; i < 3; i++) Obj("heart" + i, game.lifeHUD.transform, i * 0.6f, 0);
+			game.starAndPoints = Points();
+			game.lifeHUD = Lives();
 			game.animalPieces = new ObjectSequence[6];
 			for (int i = 0; i < 6; i++) {
 				game.animalPieces[i] = Halves("piece" + i, i * 2 - 5, -3.5f);

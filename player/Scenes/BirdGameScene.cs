@@ -1,7 +1,6 @@
 // Bird Game: the bird flies right through seeds; a fall costs a life, reaching endGameX ends the game.
 using UnityEngine;
 using EduUtils.Characters;
-using EduUtils.GameUtil;
 using static Scenes.Scene;
 
 namespace Scenes {
@@ -15,9 +14,8 @@ namespace Scenes {
 			game.hitFloorEffectPrefab = Effect("hitFloorEffect");
 			game.goodEffectPrefab = Effect("goodEffect");
 			game.endGameX = 40;
-			game.starAndPoints = Obj("starAndPoints", null, -6, 4).AddComponent<StarAndPoints>();
-			game.lifeHUD = Obj("lives", null, 4, 4).AddComponent<LifeHUD>();
-			for (int i = 0; i < 3; i++) Obj("heart", game.lifeHUD.transform, i * 0.6f, 0);
+			game.starAndPoints = Points();
+			game.lifeHUD = Lives();
 			GameObject camera = Obj("Main Camera");
 			camera.transform.position = new Vector3(0, 0, -10);
 			camera.AddComponent<Camera>();

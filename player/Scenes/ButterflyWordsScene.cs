@@ -1,6 +1,5 @@
 // Butterfly Words: two butterflies come down, each under a bubble with a word; one word is spelt right.
 using UnityEngine;
-using EduUtils.GameUtil;
 using EduUtils.Visual;
 using static Scenes.Scene;
 
@@ -12,9 +11,8 @@ namespace Scenes {
 			game.bg = Clip("bg", 30);
 			game.goodFX = Clip("goodFX");
 			game.badFX = Clip("badFX");
-			game.starAndPoints = Obj("starAndPoints", null, -7, 4.5f).AddComponent<StarAndPoints>();
-			game.lifeHUD = Obj("lifes", null, 6, 4.5f).AddComponent<LifeHUD>();
-			for (int i = 0; i < 3; i++) Obj("heart", game.lifeHUD.transform, i * 0.8f, 0);
+			game.starAndPoints = Points();
+			game.lifeHUD = Lives();
 			game.goodEffectPrefab = Effect("goodEffect");
 			game.badEffectPrefab = Effect("badEffect");
 

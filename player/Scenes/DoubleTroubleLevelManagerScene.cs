@@ -1,7 +1,6 @@
 // Double Trouble: two levels of a 4 x 4 grid; suri walks one cell a move, picks stars, must miss walls and obstacles.
 using UnityEngine;
 using EduUtils.Visual;
-using EduUtils.GameUtil;
 using static Scenes.Scene;
 
 namespace Scenes {
@@ -13,9 +12,8 @@ namespace Scenes {
 			game.goodFX = Clip("goodFX");
 			game.badFX = Clip("badFX");
 			game.clickFX = Clip("clickFX");
-			game.starAndPoints = Obj("starAndPoints", null, -7, 4).AddComponent<StarAndPoints>();
-			game.lifeHUD = Obj("lives", null, -7, 3).AddComponent<LifeHUD>();
-			for (int i = 1; i <= 3; i++) Obj("heart" + i, game.lifeHUD.transform, i - 1, 0);
+			game.starAndPoints = Points();
+			game.lifeHUD = Lives();
 			game.replayButton = Obj("replay", null, 7, 4);
 			Box(game.replayButton);
 			game.levels = new[] {

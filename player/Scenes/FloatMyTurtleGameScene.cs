@@ -1,7 +1,6 @@
 // Float My Turtle: holding the mouse runs the fan and pushes the turtle right; it catches the falling
 // letter that its word misses.
 using UnityEngine;
-using EduUtils.GameUtil;
 using EduUtils.Visual;
 using static Scenes.Scene;
 
@@ -22,9 +21,8 @@ namespace Scenes {
 			game.secondFallSpeed = 0.5f;
 			game.goodEffectPrefab = Effect("goodEffect");
 			game.badEffectPrefab = Effect("badEffect");
-			game.starAndPoints = Obj("starAndPoints", null, -6, 4).AddComponent<StarAndPoints>();
-			game.lifeHUD = Obj("lifes", null, 5, 4).AddComponent<LifeHUD>();
-			for (int i = 0; i < 3; i++) Obj("heart" + (i + 1), game.lifeHUD.transform, i * 0.6f, 0);
+			game.starAndPoints = Points();
+			game.lifeHUD = Lives();
 
 			GameObject turtle = Obj("turtle", null, -4, -2.5f);
 			Box(turtle, 2, 1);

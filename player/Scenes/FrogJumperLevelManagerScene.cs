@@ -15,9 +15,8 @@ namespace Scenes {
 			game.badFX = Clip("badFX");
 			game.clickFX = Clip("clickFX");
 			game.jumpFX = Clip("jumpFX");
-			game.starAndPoints = Obj("starAndPoints", null, -6, 4).AddComponent<StarAndPoints>();
-			game.lifeHUD = Obj("lives", null, 4, 4).AddComponent<LifeHUD>();
-			for (int i = 0; i < 3; i++) Obj("heart", game.lifeHUD.transform, i * 0.6f, 0);
+			game.starAndPoints = Points();
+			game.lifeHUD = Lives();
 			game.mainCamera = Obj("Main Camera").AddComponent<Camera>();
 			game.mainCamera.transform.position = new Vector3(0, 0, -10);
 			game.mainCamera.gameObject.AddComponent<EDUCam>();

@@ -1,6 +1,5 @@
 // Kitchen Stuff Ordering: each round three bottles of one kind in random sizes; swap them into rising order, then OK.
 using UnityEngine;
-using EduUtils.GameUtil;
 using EduUtils.Visual;
 using static Scenes.Scene;
 
@@ -13,9 +12,8 @@ namespace Scenes {
 			game.goodFX = Clip("goodFX");
 			game.badFX = Clip("badFX");
 			game.clickFX = Clip("clickFX");
-			game.starAndPoints = Obj("starAndPoints", null, -6, 4).AddComponent<StarAndPoints>();
-			game.lifeHUD = Obj("lifes", null, 3, 4).AddComponent<LifeHUD>();
-			for (int i = 0; i < 3; i++) Obj("heart", game.lifeHUD.transform, i * 0.6f);
+			game.starAndPoints = Points();
+			game.lifeHUD = Lives();
 			game.goodEffectPrefab = Effect("goodEffect");
 			string[] kinds = { "cup", "glass", "pot", "jar", "bottle" };
 			game.bottlePrefabs = new GameObject[kinds.Length];

@@ -1,6 +1,5 @@
 // Leaf Division: result : divisor = quotient on three leaves, one hidden; three leaves below to pick it from.
 using UnityEngine;
-using EduUtils.GameUtil;
 using EduUtils.Visual;
 using static Scenes.Scene;
 
@@ -16,9 +15,8 @@ namespace Scenes {
 			game.goodFX = Clip("goodFX");
 			game.badFX = Clip("badFX");
 			game.goodEffectPrefab = Effect("goodEffect").gameObject;
-			game.starAndPoints = Obj("starAndPoints", null, -6, 4).AddComponent<StarAndPoints>();
-			game.lifeHUD = Obj("lives", null, 6, 4).AddComponent<LifeHUD>();
-			for (int i = 0; i < 3; i++) Obj("heart" + (i + 1), game.lifeHUD.transform, i * 0.5f);
+			game.starAndPoints = Points();
+			game.lifeHUD = Lives();
 			game.calcElements = new[] { Leaf("result", -3, 2), Leaf("divisor", 0, 2), Leaf("quotient", 3, 2) };
 			Obj(":", null, -1.5f, 2);
 			Obj("=", null, 1.5f, 2);

@@ -13,7 +13,7 @@ namespace Scenes {
 			game.goodFX = Clip("goodFX");
 			game.badFX = Clip("badFX");
 			game.clickFX = Clip("clickFX");
-			game.starAndPoints = Obj("starAndPoints", null, -7, 4.5f).AddComponent<StarAndPoints>();
+			game.starAndPoints = Points();
 			game.goodEffectPrefab = Effect("goodEffect");
 
 			game.element = Obj("letter", null, 0, 7).transform;

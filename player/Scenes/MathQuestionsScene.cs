@@ -1,6 +1,5 @@
 // Math Questions: a question, three answers to pick from (the first is right), then its number on a calculator.
 using UnityEngine;
-using EduUtils.GameUtil;
 using EduUtils.Visual;
 using static Scenes.Scene;
 
@@ -20,9 +19,8 @@ namespace Scenes {
 			game.badFX = Clip("badFX");
 			game.clickFX = Clip("clickFX", 0.1f);
 			game.goodEffectPrefab = Effect("goodEffect");
-			game.starAndPoints = Obj("starAndPoints", null, -6, 4).AddComponent<StarAndPoints>();
-			game.lifeHUD = Obj("lives", null, 6, 4).AddComponent<LifeHUD>();
-			for (int i = 0; i < 3; i++) Obj("heart" + (i + 1), game.lifeHUD.transform, i * 0.5f);
+			game.starAndPoints = Points();
+			game.lifeHUD = Lives();
 			game.sets = new GameObject[data.Length];
 			game.questions = new ObjectSequence[data.Length];
 			game.questionAnswers = new MultiDimensionalSpriteArray[data.Length * 4];

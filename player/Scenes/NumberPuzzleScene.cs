@@ -1,7 +1,6 @@
 // Number Puzzle: cubes with numbers cross the screen; the good ones give the 16 parts of a picture,
 // which level 2 puts back on its 4 x 4 grid.
 using UnityEngine;
-using EduUtils.GameUtil;
 using EduUtils.Visual;
 using static Scenes.Scene;
 
@@ -17,9 +16,8 @@ namespace Scenes {
 			game.speechFX = new[] { Clip("even", 1.5f), Clip("odd", 1.5f) };
 			game.reListenButton = Obj("relisten", null, -7.5f, -4);
 			Box(game.reListenButton);
-			game.starAndPoints = Obj("starAndPoints", null, -7, 4.5f).AddComponent<StarAndPoints>();
-			game.lifeHUD = Obj("lifes", null, 6, 4.5f).AddComponent<LifeHUD>();
-			for (int i = 0; i < 3; i++) Obj("heart", game.lifeHUD.transform, i * 0.8f, 0);
+			game.starAndPoints = Points();
+			game.lifeHUD = Lives();
 			game.goodEffectPrefabs = new ParticleSystemCleaner[4];
 			for (int i = 0; i < 4; i++) game.goodEffectPrefabs[i] = Effect("goodEffect" + i);
 			game.endEffectPrefab = Effect("endEffect", 1);

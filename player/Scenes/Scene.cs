@@ -1,6 +1,7 @@
-// What the scene builders share: plain objects, colliders, sequences, prefabs, sounds and effects.
+// What the scene builders share: plain objects, colliders, sequences, prefabs, the HUD, sounds and effects.
 using UnityEngine;
 using EduUtils.Visual;
+using EduUtils.GameUtil;
 
 namespace Scenes {
 
@@ -54,6 +55,14 @@ namespace Scenes {
 			GameObject go = new GameObject(name);
 			go.AddComponent<ParticleSystem>().duration = seconds;
 			return Prefab(go.AddComponent<ParticleSystemCleaner>());
+		}
+
+		public static StarAndPoints Points() { return Obj("starAndPoints", null, -6, 4).AddComponent<StarAndPoints>(); }
+
+		public static LifeHUD Lives() {
+			LifeHUD lives = Obj("lives", null, 6, 4).AddComponent<LifeHUD>();
+			for (int i = 1; i <= 3; i++) Obj("heart" + i, lives.transform, i * 0.6f);
+			return lives;
 		}
 
 		public static AudioClip Clip(string name, float seconds = 0.5f) {

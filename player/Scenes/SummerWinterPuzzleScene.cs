@@ -17,7 +17,7 @@ namespace Scenes {
 			game.goodFX = Clip("goodFX");
 			game.clickFX = Clip("clickFX");
 			game.goodEffectPrefab = Effect("goodEffect");
-			game.starAndPoints = Obj("starAndPoints", null, -7, 4).AddComponent<StarAndPoints>();
+			game.starAndPoints = Points();
 			game.timerGreenBarTransform = Obj("timerBar", null, -6, 4).transform;
 			game.timerGreenBarTransform.localScale = new Vector3(0, 1, 1);
 			game.elements = new GameObject[24];

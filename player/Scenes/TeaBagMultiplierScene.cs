@@ -1,6 +1,5 @@
 // Tea Bag Multiplier: width x height tea bags shown; the product is typed on a keypad and checked with OK.
 using UnityEngine;
-using EduUtils.GameUtil;
 using EduUtils.Visual;
 using static Scenes.Scene;
 
@@ -14,9 +13,8 @@ namespace Scenes {
 			game.badFX = Clip("badFX");
 			game.clickFX = Clip("clickFX", 0.1f);
 			game.goodEffectPrefab = Effect("goodEffect");
-			game.starAndPoints = Obj("starAndPoints", null, -6, 4).AddComponent<StarAndPoints>();
-			game.lifeHUD = Obj("lives", null, 6, 4).AddComponent<LifeHUD>();
-			for (int i = 0; i < 3; i++) Obj("heart" + (i + 1), game.lifeHUD.transform, i * 0.5f);
+			game.starAndPoints = Points();
+			game.lifeHUD = Lives();
 			GameObject bags = Obj("teaBags", null, -6, -3);
 			game.teaBags = new MultiDimensionalGameObjectArray[9];
 			for (int col = 0; col < 9; col++) {

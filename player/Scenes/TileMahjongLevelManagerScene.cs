@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using EduUtils.GameUtil;
 using EduUtils.Visual;
 using static Scenes.Scene;
 
@@ -15,9 +14,8 @@ namespace Scenes {
 			game.goodFX = Clip("goodFX");
 			game.badFX = Clip("badFX");
 			game.clickFX = Clip("clickFX");
-			game.starAndPoints = Obj("starAndPoints", null, -6, 4).AddComponent<StarAndPoints>();
-			game.lifeHUD = Obj("lifes", null, 3, 4).AddComponent<LifeHUD>();
-			for (int i = 0; i < 3; i++) Obj("heart", game.lifeHUD.transform, i * 0.6f);
+			game.starAndPoints = Points();
+			game.lifeHUD = Lives();
 			game.replayButton = Obj("replay", null, 7, 4);
 			Box(game.replayButton);
 			// a pair: its kind (p picture, w word), then the layer, row and col of each of its two tiles
