@@ -27,11 +27,7 @@ namespace Scenes {
 			level.mainScript = game;
 			level.goodEffectPrefab = Effect("goodEffect");
 			level.starEffectPrefab = Effect("starEffect");
-			level.grid = Obj("grid", root.transform).AddComponent<GridRep>();
-			level.grid.rows = level.grid.cols = 4;
-			for (int r = 0; r < 4; r++) {
-				for (int c = 0; c < 4; c++) Obj("cell_" + r + "_" + c, level.grid.transform, c * 1.5f - 2.25f, 2.25f - r * 1.5f);
-			}
+			level.grid = Grid("grid", root.transform, 4, 4);
 			level.piggy = Piece("piggy", root, row, col);
 			Box(level.piggy, 0.5f, 0.5f);
 			level.piggyAnimator = level.piggy.AddComponent<Animator>();

@@ -30,11 +30,7 @@ namespace Scenes {
 			level.mainScript = game;
 			level.goodEffectPrefab = Effect("goodEffect");
 			level.badEffectPrefab = Effect("badEffect");
-			level.grid = Obj("grid", root.transform).AddComponent<GridRep>();
-			level.grid.rows = level.grid.cols = 4;
-			for (int r = 0; r < 4; r++) {
-				for (int c = 0; c < 4; c++) Obj("cell_" + r + "_" + c, level.grid.transform, Cell(r, c).x, Cell(r, c).y);
-			}
+			level.grid = Grid("grid", root.transform, 4, 4);
 			GameObject suri = Obj("suri", level.grid.transform.GetChild(start[0] * 4 + start[1]));
 			Box(suri, 0.5f, 0.5f);
 			Body(suri, true);

@@ -37,6 +37,17 @@ namespace Scenes {
 			return seq;
 		}
 
+		// a grid of rows x cols cells named cell_ROW_COL, 1.5 apart, about the parent's centre
+		public static GridRep Grid(string name, Transform parent, int rows, int cols) {
+			GridRep grid = Obj(name, parent).AddComponent<GridRep>();
+			grid.rows = rows;
+			grid.cols = cols;
+			for (int r = 0; r < rows; r++) {
+				for (int c = 0; c < cols; c++) Obj("cell_" + r + "_" + c, grid.transform, c * 1.5f - 2.25f, (rows - 1) * 0.75f - r * 1.5f);
+			}
+			return grid;
+		}
+
 		public static ObjectSequence Digit(string name, Transform parent, float x, float y) {
 			return Seq(name, parent, x, y, "0", "1", "2", "3", "4", "5", "6", "7", "8", "9");
 		}

@@ -28,14 +28,11 @@ namespace Scenes {
 			level.mainScript = game;
 			level.goodEffectPrefab = Effect("goodEffect");
 			level.badEffectPrefab = Effect("badEffect");
-			level.grid = Obj("grid", root.transform).AddComponent<GridRep>();
-			level.grid.rows = level.grid.cols = 4;
-			for (int r = 0; r < 4; r++) {
-				for (int c = 0; c < 4; c++) {
-					GameObject cell = Obj("cell_" + r + "_" + c, level.grid.transform, c * 1.5f - 2.25f, 2.25f - r * 1.5f);
-					Box(cell);
-					Obj("trail", cell.transform).SetActive(false);
-				}
+			level.grid = Grid("grid", root.transform, 4, 4);
+			for (int i = 0; i < 16; i++) {
+				Transform cell = level.grid.transform.GetChild(i);
+				Box(cell.gameObject);
+				Obj("trail", cell).SetActive(false);
 			}
 			level.snail = Pieces("snail", root, snail)[0];
 			level.snailAnimator = level.snail.AddComponent<Animator>();

@@ -31,8 +31,8 @@ namespace Scenes {
 			TileMahjong level = root.AddComponent<TileMahjong>();
 			level.mainScript = game;
 			level.goodEffectPrefab = Effect("goodEffect");
-			level.gridLayer0 = Grid("layer0", root, cols);
-			level.gridLayer1 = Grid("layer1", root, cols);
+			level.gridLayer0 = Grid("layer0", root.transform, 2, cols);
+			level.gridLayer1 = Grid("layer1", root.transform, 2, cols);
 			List<GameObject>[] tiles = { new List<GameObject>(), new List<GameObject>() };
 			foreach (string pair in pairs) {
 				TileController second = Tile(root, pairs, pair, 4, tiles);
@@ -46,16 +46,6 @@ namespace Scenes {
 			level.tileLayer1Controllers = Array.ConvertAll(level.tiles1, t => t.GetComponent<TileController>());
 			root.SetActive(false);
 			return level;
-		}
-
-		private static GridRep Grid(string name, GameObject root, int cols) {
-			GridRep grid = Obj(name, root.transform).AddComponent<GridRep>();
-			grid.rows = 2;
-			grid.cols = cols;
-			for (int r = 0; r < 2; r++) {
-				for (int c = 0; c < cols; c++) Obj("cell_" + r + "_" + c, grid.transform, c * 1.5f - 2.25f, 0.75f - r * 1.5f);
-			}
-			return grid;
 		}
 
 		// the tile whose layer, row and col are at pair[at]
