@@ -48,7 +48,7 @@ public class MailShooterTests {
 			Player.Wait(1);
 		}
 		Assert.True(bees);
-		Assert.NotNull(GameObject.Find("life3"));
+		Assert.NotNull(GameObject.Find("heart3"));
 		Assert.Equal(9 * 13, game.points);
 		Assert.Equal(1, game.result);
 	}
@@ -63,11 +63,11 @@ public class MailShooterTests {
 		Player.Wait(0.5f);
 		Assert.Equal(start, At("letter"));
 		Assert.NotNull(GameObject.Find("arrow"));
-		Assert.NotNull(GameObject.Find("life3"));
+		Assert.NotNull(GameObject.Find("heart3"));
 		// box 0 shows its number, so it is never the cannon's
 		ShootAt(At("number0"));
 		Player.Wait(1);
-		Assert.Null(GameObject.Find("life3"));
+		Assert.Null(GameObject.Find("heart3"));
 		Assert.Equal(0, game.points);
 	}
 }

@@ -36,7 +36,7 @@ public class ShootFormsTests {
 			Assert.Equal(shots * 5, game.points);
 		}
 		Assert.True(frame >= 3600);
-		Assert.NotNull(GameObject.Find("life3"));
+		Assert.NotNull(GameObject.Find("heart3"));
 		Assert.Equal(1, game.result);
 	}
 
@@ -46,8 +46,8 @@ public class ShootFormsTests {
 		frame = 1;
 		while (!Shoot(game, false)) Wait(10);
 		Wait(30);
-		Assert.Null(GameObject.Find("life3"));
-		Assert.NotNull(GameObject.Find("life2"));
+		Assert.Null(GameObject.Find("heart3"));
+		Assert.NotNull(GameObject.Find("heart2"));
 		Assert.Equal(0, game.points);
 	}
 }

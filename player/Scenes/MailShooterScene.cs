@@ -1,6 +1,5 @@
 // Mail Shooter: a swinging cannon shoots the letter at eight numbered mailboxes on an arc; walls give it back.
 using UnityEngine;
-using EduUtils.GameUtil;
 using EduUtils.Visual;
 using static Scenes.Scene;
 
@@ -19,9 +18,8 @@ namespace Scenes {
 			game.goodEffectPrefab = Effect("goodEffect");
 			game.badEffectPrefab = Effect("badEffect");
 			game.explosionEffectPrefab = Effect("explosionEffect");
-			game.starAndPoints = Obj("starAndPoints", null, -8, 5).AddComponent<StarAndPoints>();
-			game.lifeHUD = Obj("lifes", null, 6, 5).AddComponent<LifeHUD>();
-			for (int i = 1; i <= 3; i++) Obj("life" + i, game.lifeHUD.transform, i * 0.6f, 0);
+			game.starAndPoints = Points();
+			game.lifeHUD = Lives();
 
 			game.cannon = Obj("cannon", null, 0, -4);
 			game.cannonArrow = Obj("arrow", game.cannon.transform, 0, 1.5f);

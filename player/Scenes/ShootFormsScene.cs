@@ -1,6 +1,5 @@
 // Shoot Forms: forms fly from six spawn points at the gun; shoot those of the word shown, walls take stray bullets.
 using UnityEngine;
-using EduUtils.GameUtil;
 using EduUtils.Visual;
 using static Scenes.Scene;
 
@@ -24,9 +23,8 @@ namespace Scenes {
 			game.clickFX = Clip("clickFX");
 			game.goodEffectPrefab = Effect("goodEffect");
 			game.badEffectPrefab = Effect("badEffect");
-			game.starAndPoints = Obj("starAndPoints", null, -8, 5).AddComponent<StarAndPoints>();
-			game.lifeHUD = Obj("lifes", null, 6, 5).AddComponent<LifeHUD>();
-			for (int i = 1; i <= 3; i++) Obj("life" + i, game.lifeHUD.transform, i * 0.6f, 0);
+			game.starAndPoints = Points();
+			game.lifeHUD = Lives();
 			game.word = Seq("word", null, 0, 5, words);
 			foreach (GameObject w in game.word.children) w.AddComponent<SpriteRenderer>();
 
