@@ -1,6 +1,5 @@
 // Collect Piggies: two levels of a 4 x 4 ice grid; the piggy slides until a crate or the edge stops it.
 using UnityEngine;
-using EduUtils.Visual;
 using static Scenes.Scene;
 
 namespace Scenes {
@@ -35,13 +34,7 @@ namespace Scenes {
 			level.pigsToCollect = Pieces("pig", root, pigs, true);
 			level.crates = Pieces("crate", root, crates, false);
 			level.stars = Pieces("star", root, new[] { starRow, starCol }, true);
-			level.buttons = new GameObject[4];
-			string[] directions = { "up", "down", "left", "right" };
-			for (int i = 0; i < 4; i++) {
-				ObjectSequence button = Seq(directions[i], root.transform, 5 + i * 1.2f, -4, "normal", "pressed");
-				Box(button.gameObject);
-				level.buttons[i] = button.gameObject;
-			}
+			level.buttons = Arrows(root.transform);
 			root.SetActive(false);
 			return level;
 		}

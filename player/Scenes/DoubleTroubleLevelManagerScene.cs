@@ -48,13 +48,7 @@ namespace Scenes {
 			}
 			level.walls = Pieces("wall", root, walls, 2, 0.2f);
 			level.ends = new[] { Pieces("end", root, end, 1, 0.5f)[0], Obj("exit", root.transform, Cell(end[0], end[1]).x + 1.5f, Cell(end[0], end[1]).y) };
-			level.buttons = new GameObject[4];
-			string[] directions = { "up", "down", "left", "right" };
-			for (int i = 0; i < 4; i++) {
-				ObjectSequence button = Seq(directions[i], root.transform, 5 + i * 1.2f, -4, "normal", "pressed");
-				Box(button.gameObject);
-				level.buttons[i] = button.gameObject;
-			}
+			level.buttons = Arrows(root.transform);
 			root.SetActive(false);
 			return level;
 		}

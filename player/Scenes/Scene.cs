@@ -48,6 +48,17 @@ namespace Scenes {
 			return grid;
 		}
 
+		// the up, down, left and right buttons, each shown normal or pressed
+		public static GameObject[] Arrows(Transform parent) {
+			string[] directions = { "up", "down", "left", "right" };
+			GameObject[] buttons = new GameObject[4];
+			for (int i = 0; i < 4; i++) {
+				buttons[i] = Seq(directions[i], parent, 5 + i * 1.2f, -4, "normal", "pressed").gameObject;
+				Box(buttons[i]);
+			}
+			return buttons;
+		}
+
 		public static ObjectSequence Digit(string name, Transform parent, float x, float y) {
 			return Seq(name, parent, x, y, "0", "1", "2", "3", "4", "5", "6", "7", "8", "9");
 		}
