@@ -30,19 +30,22 @@ public class FrogJumperLevelManagerTests {
 		FrogTextCorrecter level = game.levels[1].GetComponent<FrogTextCorrecter>();
 		for (int n = 0; n < 2; n++) {
 			Transform question = Array.Find(level.questions, q => q.activeSelf).transform;
+			string bottom = null;
 			for (int i = 0; i < question.childCount; i++) {
 				string name = question.GetChild(i).name;
-				string bottom = Array.Find(level.bottomSymbols, b => name.Contains(b.name)).name;
+				bottom = Array.Find(level.bottomSymbols, b => name.Contains(b.name)).name;
 				if (n + i == 0) {
 					Player.Click(name);
 					Player.Click(Array.Find(level.bottomSymbols, b => !name.Contains(b.name)).name);
 					Assert.Equal(2, game.lifeHUD.lifes);
 					Assert.Equal(30, game.points);
 				}
-				Player.Click(i == 0 ? name : bottom);
-				Player.Click(i == 0 ? bottom : name);
+				Player.Click((i + n) % 2 == 0 ? name : bottom);
+				Player.Click((i + n) % 2 == 0 ? bottom : name);
 				Assert.True(question.GetChild(i).Find("done").gameObject.activeSelf);
 			}
+			// the last pair made either way, its bottom symbol clicked again while the next question waits
+			Player.Click(bottom);
 			Player.Wait(3.5f);
 		}
 		Assert.True(game.gameIsDead);

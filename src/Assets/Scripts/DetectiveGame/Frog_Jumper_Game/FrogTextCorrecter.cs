@@ -76,6 +76,7 @@ public class FrogTextCorrecter : MonoBehaviour {
 					toAsk --;
 					
 					if(currentQuestionSymbolCount <= 0) {
+						canClick = false;
 						StartCoroutine(NextQuestion(clickedBottomQuestionSymbol));
 						return;
 					}
@@ -147,6 +148,7 @@ public class FrogTextCorrecter : MonoBehaviour {
 					toAsk --;
 
 					if(currentQuestionSymbolCount <= 0) {
+						canClick = false;
 						StartCoroutine(NextQuestion(clickedQuestionSymbol));
 						return;
 					}
