@@ -60,6 +60,8 @@ public class MailShooterTests {
 		ShootAt(new Vector3(0, 10));
 		Player.Wait(0.1f);
 		Assert.True(At("letter").y > start.y + 2);
+		// a second shot while the letter flies does nothing
+		Player.Key(KeyCode.Space);
 		Player.Wait(0.5f);
 		Assert.Equal(start, At("letter"));
 		Assert.NotNull(GameObject.Find("arrow"));

@@ -405,6 +405,7 @@ public class MailShooter : DetectiveGameBaseClass
 
 		if((Input.GetMouseButtonDown(0) || Input.GetKeyDown(KeyCode.Space)))
         {
+			canClick = false;
 			sManager.Play(shootFXClip);
 
 			DOTween.Kill(cannon.transform);
