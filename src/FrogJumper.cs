@@ -120,7 +120,7 @@ public class FrogJumper : MonoBehaviour {
 		if (trigger.name.StartsWith("signs")) {
 			mainScript.points+=singPointsToGive;
 			Debug.Log("points: " + mainScript.points);
-			mainScript.starAndPoints.IncreasePoints(mainScript.points, (float) singPointsToGive/100f);
+			mainScript.starAndPoints.IncreasePoints(mainScript.points, singPointsToGive/100f);
 			Instantiate(starsPrefab, trigger.transform.position, Quaternion.identity);
 			mainScript.sManager.Play(mainScript.goodFXClip);
 			Destroy(trigger.gameObject);

@@ -133,7 +133,7 @@ public class WordColorGame : DetectiveGameBaseClass {
 		this.selectedLabel.colorSprite.CurrentChildIndex = currentSpriteIndex;
 		this.sManager.Play(goodFXClip);
 		points += pointsPerLabel;
-		starAndPoints.IncreasePoints(points, (float) this.pointsPerLabel/100f);
+		starAndPoints.IncreasePoints(points, this.pointsPerLabel/100f);
 		Instantiate(goodEffectPrefab, targetPosition, new Quaternion());
 		Debug.Log("good click");
 		goodClicks++;

@@ -124,7 +124,7 @@ public class MathQuestions : DetectiveGameBaseClass
 
 		if(calcNrIndex == 1)
 		{
-			numbers[0].setCurrentChildIndex((int)numbers[1].CurrentChildIndex);
+			numbers[0].setCurrentChildIndex(numbers[1].CurrentChildIndex);
 			numbers[1].setCurrentChildIndex(0);
 
 			if(numbers[1].gameObject.activeSelf)
@@ -154,7 +154,7 @@ public class MathQuestions : DetectiveGameBaseClass
 
 		StartCoroutine(ClickEffect(target));
 
-		int calcRes = 10 * (int)numbers[1].CurrentChildIndex + (int)numbers[0].CurrentChildIndex;
+		int calcRes = 10 * numbers[1].CurrentChildIndex + numbers[0].CurrentChildIndex;
 
 		if(calcRes == correctAnswers[currentSet * 4 + currentQuestion])
 		{
@@ -163,7 +163,7 @@ public class MathQuestions : DetectiveGameBaseClass
 			Debug.Log("GOOD MATH");
 			sManager.Play(goodFXClip);
 			points += pointsToGive;
-			starAndPoints.IncreasePoints(points, (float)pointsToGive/100f);
+			starAndPoints.IncreasePoints(points, pointsToGive/100f);
 
 			Object.Instantiate(goodEffectPrefab, target.transform.position, Quaternion.identity).ParticleSystemDone += GoodEffectDone;
 		}
@@ -255,7 +255,7 @@ public class MathQuestions : DetectiveGameBaseClass
 			if(!numbers[1].gameObject.activeSelf)
 				numbers[1].gameObject.SetActive(true);
 
-			numbers[1].setCurrentChildIndex((int)numbers[0].CurrentChildIndex);
+			numbers[1].setCurrentChildIndex(numbers[0].CurrentChildIndex);
 		}
 
 		if(!numbers[0].gameObject.activeSelf)
@@ -285,7 +285,7 @@ public class MathQuestions : DetectiveGameBaseClass
 			Debug.Log("GOOD CLICK");
 			sManager.Play(goodFXClip);
 			points += pointsToGive;
-			starAndPoints.IncreasePoints(points, (float)pointsToGive/100f);
+			starAndPoints.IncreasePoints(points, pointsToGive/100f);
 			Object.Instantiate(goodEffectPrefab, target.transform.position, Quaternion.identity);
 						
 			// idle state for answers

@@ -162,7 +162,7 @@ public class ShootForms : DetectiveGameBaseClass
 		}	
 		int rnd;
 		if(Random.value <= .33f)
-			 rnd = Random.Range(0, 3) + (int)word.CurrentChildIndex * 3;
+			 rnd = Random.Range(0, 3) + word.CurrentChildIndex * 3;
 		else
 			rnd = rndForm.getRandom(false) - 1;
 
@@ -232,7 +232,7 @@ public class ShootForms : DetectiveGameBaseClass
 				Debug.Log("GOOD SHOT");
 				sManager.Play(goodFXClip);
 				points += pointsToGivePerGoodShotBullet;
-				starAndPoints.IncreasePoints(points, (float)pointsToGivePerGoodShotBullet/100f);
+				starAndPoints.IncreasePoints(points, pointsToGivePerGoodShotBullet/100f);
 				Object.Instantiate(goodEffectPrefab, eventTarget.transform.position, Quaternion.identity);
 			}
 			else

@@ -68,7 +68,7 @@ public class BirdGame : DetectiveGameBaseClass
 		sManager.Play (goodFXClip);
 		points += pointsToGive;
 		Debug.Log ("points: " + points);
-		starAndPoints.IncreasePoints (points, (float)pointsToGive / 100f);
+		starAndPoints.IncreasePoints (points, pointsToGive / 100f);
 
 		Instantiate(goodEffectPrefab, other.transform.position, Quaternion.identity);
 

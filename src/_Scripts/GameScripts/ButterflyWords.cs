@@ -144,7 +144,7 @@ public class ButterflyWords : DetectiveGameBaseClass
 
 				points += pointsToGive;
 				Debug.Log ("points: " + points);
-				starAndPoints.IncreasePoints (points, (float)pointsToGive / 100f);
+				starAndPoints.IncreasePoints (points, pointsToGive / 100f);
 
 				ParticleSystemCleaner effect = Instantiate (goodEffectPrefab, target.transform.position, Quaternion.identity);
 				effect.ParticleSystemDone += new ParticleSystemEvent.ParticlySystemDoneDelegate (GoodEffectDone);
@@ -181,7 +181,7 @@ public class ButterflyWords : DetectiveGameBaseClass
 
             currentButterflies[otherIndex].GetComponent<ObjectSequence>().CurrentChild.GetComponent<Animator>().enabled = true;
 
-			currentButterflies [otherIndex].transform.DOMoveY (8, 2).SetEase (Ease.Linear).OnComplete ((TweenCallback)GoodFlyingDone);
+			currentButterflies [otherIndex].transform.DOMoveY (8, 2).SetEase (Ease.Linear).OnComplete (GoodFlyingDone);
 		}
 	}
 
@@ -192,7 +192,7 @@ public class ButterflyWords : DetectiveGameBaseClass
 		rndButterfly = new Randomizer (1, 4, false);
 
 		int stayedButterflyIndex = otherIndex == 0 ? 1 : 0;
-		int stayedButterflyIndex2 = (int)currentButterflies [stayedButterflyIndex].GetComponent<ObjectSequence> ().CurrentChildIndex;
+		int stayedButterflyIndex2 = currentButterflies [stayedButterflyIndex].GetComponent<ObjectSequence> ().CurrentChildIndex;
 
 		int tempIndex;
 

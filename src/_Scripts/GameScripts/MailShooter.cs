@@ -119,9 +119,9 @@ public class MailShooter : DetectiveGameBaseClass
 
 		for (int i = 0; i < mailBoxNumbers.Length; i++)
 		{
-			mailBoxNumbers[i].transform.GetChild(0).gameObject.GetComponent<ObjectSequence>().setCurrentChildIndex((int)(startNumber + i) / 100);
-			mailBoxNumbers[i].transform.GetChild(1).gameObject.GetComponent<ObjectSequence>().setCurrentChildIndex((int)(startNumber + i) % 100 / 10);
-			mailBoxNumbers[i].transform.GetChild(2).gameObject.GetComponent<ObjectSequence>().setCurrentChildIndex((int)(startNumber + i) % 10);
+			mailBoxNumbers[i].transform.GetChild(0).gameObject.GetComponent<ObjectSequence>().setCurrentChildIndex((startNumber + i) / 100);
+			mailBoxNumbers[i].transform.GetChild(1).gameObject.GetComponent<ObjectSequence>().setCurrentChildIndex((startNumber + i) % 100 / 10);
+			mailBoxNumbers[i].transform.GetChild(2).gameObject.GetComponent<ObjectSequence>().setCurrentChildIndex((startNumber + i) % 10);
 		}
 
 		if(level == 0)
@@ -198,7 +198,7 @@ public class MailShooter : DetectiveGameBaseClass
 
 			points = points + pointsToGive;
 			Debug.Log("points: " + points);
-			starAndPoints.IncreasePoints(points, (float)pointsToGive / 100f);
+			starAndPoints.IncreasePoints(points, pointsToGive / 100f);
 		}
         else
         {
@@ -280,9 +280,9 @@ public class MailShooter : DetectiveGameBaseClass
 
 		int allowedMailBoxIndex = UnityEngine.Random.Range(0, allowedMailBoxIndexes.Count);
 
-		int numberToSet01 = (int)mailBoxNumbers[allowedMailBoxIndexes[allowedMailBoxIndex]].transform.GetChild(0).gameObject.GetComponent<ObjectSequence>().CurrentChildIndex;
-		int numberToSet02 = (int)mailBoxNumbers[allowedMailBoxIndexes[allowedMailBoxIndex]].transform.GetChild(1).gameObject.GetComponent<ObjectSequence>().CurrentChildIndex;
-		int numberToSet03 = (int)mailBoxNumbers[allowedMailBoxIndexes[allowedMailBoxIndex]].transform.GetChild(2).gameObject.GetComponent<ObjectSequence>().CurrentChildIndex;
+		int numberToSet01 = mailBoxNumbers[allowedMailBoxIndexes[allowedMailBoxIndex]].transform.GetChild(0).gameObject.GetComponent<ObjectSequence>().CurrentChildIndex;
+		int numberToSet02 = mailBoxNumbers[allowedMailBoxIndexes[allowedMailBoxIndex]].transform.GetChild(1).gameObject.GetComponent<ObjectSequence>().CurrentChildIndex;
+		int numberToSet03 = mailBoxNumbers[allowedMailBoxIndexes[allowedMailBoxIndex]].transform.GetChild(2).gameObject.GetComponent<ObjectSequence>().CurrentChildIndex;
 
 		cannonNumbers[0].setCurrentChildIndex(numberToSet01);
 		cannonNumbers[1].setCurrentChildIndex(numberToSet02);
@@ -383,7 +383,7 @@ public class MailShooter : DetectiveGameBaseClass
 		{
 			tempSpeed = tempSpeed * 2f;
 		}
-		cannon.transform.DORotate(new Vector3(0, 0, 60f), tempSpeed).SetEase(Ease.Linear).OnComplete((TweenCallback)MoveCannonRight);
+		cannon.transform.DORotate(new Vector3(0, 0, 60f), tempSpeed).SetEase(Ease.Linear).OnComplete(MoveCannonRight);
 	}
 
 	void MoveCannonRight()
@@ -393,7 +393,7 @@ public class MailShooter : DetectiveGameBaseClass
 		{
 			tempSpeed = tempSpeed * 2f;
 		}
-		cannon.transform.DORotate(new Vector3(0, 0, -60f), tempSpeed).SetEase(Ease.Linear).OnComplete((TweenCallback)MoveCannonLeft);
+		cannon.transform.DORotate(new Vector3(0, 0, -60f), tempSpeed).SetEase(Ease.Linear).OnComplete(MoveCannonLeft);
 	}
 
 	void Update ()

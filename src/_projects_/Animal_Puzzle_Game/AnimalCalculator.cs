@@ -210,7 +210,7 @@ public class AnimalCalculator : MonoBehaviour {
     }
 
     private int getNumber(ObjectSequence[] group) {
-        return (int)group[0].CurrentChildIndex * 100 + (int)group[1].CurrentChildIndex * 10 + (int)group[2].CurrentChildIndex;
+        return group[0].CurrentChildIndex * 100 + group[1].CurrentChildIndex * 10 + group[2].CurrentChildIndex;
     }
 
 }

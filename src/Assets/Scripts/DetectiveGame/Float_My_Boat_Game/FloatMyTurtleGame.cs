@@ -108,7 +108,7 @@ public class FloatMyTurtleGame : DetectiveGameBaseClass {
 		Transform currentChar = turtle.word.CurrentChild.transform.Find(other.name);
 		if(currentChar != null) {
 			currentChar.gameObject.SetActive(false);
-			ParticleSystemCleaner clean = (ParticleSystemCleaner)Instantiate(goodEffectPrefab, currentChar.transform.position, new Quaternion());
+			ParticleSystemCleaner clean = Instantiate(goodEffectPrefab, currentChar.transform.position, new Quaternion());
 			clean.transform.parent = currentChar.transform.parent;
 			clean.ParticleSystemDone += doneEffect;
 			
@@ -116,14 +116,14 @@ public class FloatMyTurtleGame : DetectiveGameBaseClass {
 			turtle.heads[1].SetActive(true);
 			
 			points += pointsPerAnswer;
-			starAndPoints.IncreasePoints (points, (float)pointsPerAnswer / (float)100); 
+			starAndPoints.IncreasePoints (points, pointsPerAnswer / 100f); 
 			
 			Debug.Log("good take");
 			sManager.Play (goodFXClip);
 			
 			
 		} else {
-			ParticleSystemCleaner clean = (ParticleSystemCleaner)Instantiate(badEffectPrefab, other.transform.position, new Quaternion());
+			ParticleSystemCleaner clean = Instantiate(badEffectPrefab, other.transform.position, new Quaternion());
 			clean.transform.parent = other.transform.parent;
 			clean.ParticleSystemDone += badEffectDone;
 			
@@ -186,7 +186,7 @@ public class FloatMyTurtleGame : DetectiveGameBaseClass {
 	IEnumerator doSpawnLetter() {
 		Transform spawnPosition = spawnPositions[spawnRandom.getRandom(false)];
 		GameObject letterPrefab = letters[letterRandom.getRandom (false)];
-		GameObject letter = (GameObject)Instantiate(letterPrefab, spawnPosition.position, spawnPosition.rotation);
+		GameObject letter = Instantiate(letterPrefab, spawnPosition.position, spawnPosition.rotation);
 		letter.name = letterPrefab.name;
 		
 		Vector3 targetPosition = letter.transform.position;

@@ -70,7 +70,7 @@ public class FrogTextCorrecter : MonoBehaviour {
 					Instantiate(goodEffectPrefab, target.transform.position, Quaternion.identity);
 					mainScript.points += pointsToGive;
 					Debug.Log ("points: " + mainScript.points);
-					mainScript.starAndPoints.IncreasePoints (mainScript.points, (float)pointsToGive / (float)100); 
+					mainScript.starAndPoints.IncreasePoints (mainScript.points, pointsToGive / 100f); 
 					
 					currentQuestionSymbolCount --;
 					toAsk --;
@@ -141,7 +141,7 @@ public class FrogTextCorrecter : MonoBehaviour {
 
 					mainScript.points += pointsToGive;
 					Debug.Log ("points: " + mainScript.points);
-					mainScript.starAndPoints.IncreasePoints (mainScript.points, (float)pointsToGive / (float)100); 
+					mainScript.starAndPoints.IncreasePoints (mainScript.points, pointsToGive / 100f); 
 
 					//if all are clicked show next question
 					currentQuestionSymbolCount --;

@@ -110,7 +110,7 @@ public class LeafDivision : DetectiveGameBaseClass {
 				//Proceed game
 
 				points += pointsPerAnswer;
-				starAndPoints.IncreasePoints (points, (float)pointsPerAnswer / (float)100); 
+				starAndPoints.IncreasePoints (points, pointsPerAnswer / 100f); 
 
 				canClick = false;
 				

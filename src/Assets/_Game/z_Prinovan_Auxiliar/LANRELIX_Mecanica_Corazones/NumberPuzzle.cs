@@ -113,7 +113,7 @@ public class NumberPuzzle : DetectiveGameBaseClass {
 			return;
 		}
 		Vector3 position = new Vector3 (11.0f, UnityEngine.Random.Range(-0.78f, 3.0f), 0);
-		GameObject cube = GameObject.Instantiate (this.cubePrefab, position, Quaternion.identity) as GameObject;
+		GameObject cube = GameObject.Instantiate (this.cubePrefab, position, Quaternion.identity);
 		cube.AddComponent<MouseEventSystem> ().MouseEvent += CubeClicked;
 		int subtractNumber = 0;
 		for (int i = 2; i >= 0; i--) 
@@ -144,7 +144,7 @@ public class NumberPuzzle : DetectiveGameBaseClass {
 			if(this.canClick)
 			{
 				target.GetComponent<MouseEventSystem>().MouseEvent -= CubeClicked;
-				int childIndex = (int)target.transform.GetChild(2).gameObject.GetComponent<ObjectSequence>().CurrentChildIndex;
+				int childIndex = target.transform.GetChild(2).gameObject.GetComponent<ObjectSequence>().CurrentChildIndex;
 				if(childIndex % 2 == this.currentNumberType)
 				{
 					DOTween.Kill(target.transform, false);
@@ -155,7 +155,7 @@ public class NumberPuzzle : DetectiveGameBaseClass {
 					showThis.SetActive(true);
 					ObjectSequence bg = target.transform.GetChild(3).gameObject.GetComponent<ObjectSequence>();
 					bg.CurrentChild.GetComponent<SpriteRenderer>().sortingLayerName = "Foreground3";
-					int currentBG = (int)bg.CurrentChildIndex;
+					int currentBG = bg.CurrentChildIndex;
 					GameObject.Instantiate (this.goodEffectPrefabs[currentBG], target.transform.position, Quaternion.identity);
 					this.GoodEffectDone(target);
 					this.points += pointsToGive;
@@ -246,7 +246,7 @@ public class NumberPuzzle : DetectiveGameBaseClass {
 				if(this.currentLvl2Clicked != null)
 				{
 					int cellNumber = Array.IndexOf (this.gridCells, target);
-					if(cellNumber ==  (int)this.currentLvl2Clicked.GetComponent<ObjectSequence>().CurrentChildIndex)
+					if(cellNumber ==  this.currentLvl2Clicked.GetComponent<ObjectSequence>().CurrentChildIndex)
 					{
 						target.GetComponent<MouseEventSystem>().MouseEvent -= GridCellClicked;
 						this.currentLvl2Clicked.GetComponent<MouseEventSystem>().MouseEvent -= PieceClicked;
@@ -276,7 +276,7 @@ public class NumberPuzzle : DetectiveGameBaseClass {
 			this.points += pointsToGiveFinalStage;
 			this.starAndPoints.IncreasePoints(this.points, this.pointsToGiveFinalStage / 100.0f);
 			this.sManager.Play(this.goodFXClip);
-			ParticleSystemCleaner psC = GameObject.Instantiate (this.endEffectPrefab, new Vector3(4.68f, 0, 0), Quaternion.identity) as ParticleSystemCleaner;
+			ParticleSystemCleaner psC = GameObject.Instantiate (this.endEffectPrefab, new Vector3(4.68f, 0, 0), Quaternion.identity);
 			psC.ParticleSystemDone += EndGame;
 		}
 		else

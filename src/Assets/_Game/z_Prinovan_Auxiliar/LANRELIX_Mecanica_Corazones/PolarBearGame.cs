@@ -168,7 +168,7 @@ public class PolarBearGame : MainGameScript {
 			else if(hitName.Contains("plus"))
 			{
 				this.isHappy = true;
-				int addNumber = (int)hit.GetComponent<ObjectSequence>().CurrentChildIndex;
+				int addNumber = hit.GetComponent<ObjectSequence>().CurrentChildIndex;
 				Destroy(hit.gameObject);
 				if(ChanegBearNumber(addNumber))
 				{
@@ -178,7 +178,7 @@ public class PolarBearGame : MainGameScript {
 			else if(hitName.Contains("minus"))
 			{
 				this.isSad = true;
-				int subtractNumber = (int)hit.GetComponent<ObjectSequence>().CurrentChildIndex;
+				int subtractNumber = hit.GetComponent<ObjectSequence>().CurrentChildIndex;
 				Destroy(hit.gameObject);
 				if(ChanegBearNumber(-1 * subtractNumber))
 				{
@@ -345,9 +345,9 @@ public class PolarBearGame : MainGameScript {
 		int currentNumber = 0;
 		if(this.bearNumbers[0].gameObject.activeSelf)
 		{
-			currentNumber += ((int)this.bearNumbers[0].CurrentChildIndex) * 10;
+			currentNumber += this.bearNumbers[0].CurrentChildIndex * 10;
 		}
-		currentNumber += (int)this.bearNumbers[1].CurrentChildIndex;
+		currentNumber += this.bearNumbers[1].CurrentChildIndex;
 		currentNumber += amountToIncrease;
 		if(currentNumber >= 10)
 		{

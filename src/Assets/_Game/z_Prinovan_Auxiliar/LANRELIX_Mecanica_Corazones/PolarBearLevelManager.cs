@@ -56,7 +56,7 @@ public class PolarBearLevelManager : MainGameScript {
 		{
 			Destroy(this.currentLevel.gameObject);
 		}
-		this.currentLevel = Instantiate(this.levels[currentLevelIndex]) as PolarBearGame;
+		this.currentLevel = Instantiate(this.levels[currentLevelIndex]);
 		this.currentLevel.gameObject.SetActive(true);
 		this.currentLevel.PolarBearLevelDone += levelDone;
 		this.canClick = true;

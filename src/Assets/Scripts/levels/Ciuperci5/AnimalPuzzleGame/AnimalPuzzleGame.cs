@@ -61,8 +61,8 @@ public class AnimalPuzzleGame : DetectiveGameBaseClass {
         clickFXClip = sManager.addSound(clickFX, "SFX");
         sManager.Play(bgClip).loop = true;
 
-        pointsPerAnimal = Mathf.RoundToInt(100 / ((float)toAsk + 1.1f));
-        pointsPerCal = Mathf.RoundToInt(1.1f * (float)pointsPerAnimal);
+        pointsPerAnimal = Mathf.RoundToInt(100 / (toAsk + 1.1f));
+        pointsPerCal = Mathf.RoundToInt(1.1f * pointsPerAnimal);
 
         extraCalcPoints = 3 * toAsk;
         extraAnimalPoints = toAsk;
@@ -181,7 +181,7 @@ public class AnimalPuzzleGame : DetectiveGameBaseClass {
                 //check odd even pair
                 if (((target.CurrentChildIndex + assambledPieces[0].CurrentChildIndex) % 2) != 0)
                 //check same animal
-                    if (Mathf.Abs((int)(target.CurrentChildIndex - assambledPieces[0].CurrentChildIndex)) == 1) {
+                    if (Mathf.Abs(target.CurrentChildIndex - assambledPieces[0].CurrentChildIndex) == 1) {
                         //check tale or trunk
                         if (target.CurrentChildIndex < assambledPieces[0].CurrentChildIndex) {
                             if ((target.CurrentChildIndex == 0) || (target.CurrentChildIndex % 2) == 0) {
@@ -228,6 +228,6 @@ public class AnimalPuzzleGame : DetectiveGameBaseClass {
 
     private void showBoring() {
         animalCalc.gameObject.SetActive(true);
-        animalCalc.Init((int)assambledPieces[0].CurrentChildIndex / 2);
+        animalCalc.Init(assambledPieces[0].CurrentChildIndex / 2);
     }
 }

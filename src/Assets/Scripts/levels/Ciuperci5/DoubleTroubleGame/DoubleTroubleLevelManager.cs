@@ -60,7 +60,7 @@ public class DoubleTroubleLevelManager : DetectiveGameBaseClass {
         }
         if(currentLevel != null)
             Destroy(currentLevel.gameObject);
-        currentLevel = Instantiate(levels[currentLevelIndex]) as DoubleTrouble;
+        currentLevel = Instantiate(levels[currentLevelIndex]);
         currentLevel.gameObject.SetActive(true);
         currentLevel.DoubleTroubleLevelDone += levelDone;
         initialPoints = points;
