@@ -44,10 +44,10 @@ public class WordColorGame : DetectiveGameBaseClass {
 		this.clickFXClip = this.sManager.addSound(clickFX, "SFX");
 		this.sManager.Play(bgClip).loop = true;
 
-		int coutWordCouples = words[0].wordSprite.children.Length / 2 - 1;
+		int countWordCouples = words[0].wordSprite.children.Length / 2 - 1;
 		int numOfLabels = words.Length / 2;
 
-		Randomizer wordCoupleRand = new Randomizer(0, coutWordCouples);
+		Randomizer wordCoupleRand = new Randomizer(0, countWordCouples);
 		Randomizer wordSelectRand = new Randomizer(words);
 		Randomizer colorRand = new Randomizer(1, words[0].colorSprite.children.Length - 1);
 
@@ -65,8 +65,8 @@ public class WordColorGame : DetectiveGameBaseClass {
 			// which word gets colored
 			temp[(Random.Range(0f, 1f) < 0.5) ? 0 : 1].colorSprite.setCurrentChildIndex(colorRand.getRandom());
 
-			temp[0].gameObject.AddComponent<LabelNouseEvent>().MouseEvent += this.doLabelClick;
-			temp[1].gameObject.AddComponent<LabelNouseEvent>().MouseEvent += this.doLabelClick;
+			temp[0].gameObject.AddComponent<LabelMouseEvent>().MouseEvent += this.doLabelClick;
+			temp[1].gameObject.AddComponent<LabelMouseEvent>().MouseEvent += this.doLabelClick;
 
 			temp[0].pairIndex = wordCoupleIndex;
 			temp[1].pairIndex = wordCoupleIndex;

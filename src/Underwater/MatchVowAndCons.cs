@@ -192,15 +192,15 @@ public class MatchVowAndCons : DetectiveGameBaseClass {
 		GameObject tempButton = buttons[0];
 		buttons[0] = buttons[1];
 		buttons[1] = tempButton;
-		Vector3[] tempWyapoints = leftWaypoints;
+		Vector3[] tempWaypoints = leftWaypoints;
 		leftWaypoints = new Vector3[rightWaypoints.Length];
 		int i;
 		for (i = 0; i < leftWaypoints.Length; ++i) {
 			leftWaypoints[i] = rightWaypoints[i];
 		}
-		rightWaypoints = new Vector3[tempWyapoints.Length];
+		rightWaypoints = new Vector3[tempWaypoints.Length];
 		for (i = 0; i < rightWaypoints.Length; ++i) {
-			rightWaypoints[i] = tempWyapoints[i];
+			rightWaypoints[i] = tempWaypoints[i];
 		}
 
 		ResetElement();

@@ -256,7 +256,7 @@ public class AnimalBuilder : DetectiveGameBaseClass {
         canClick = true;
     }
 
-    private void ShuffleTexts(int currenAnimal) {
+    private void ShuffleTexts(int currentAnimal) {
 
         var oldFirstObj = animalTextParts[currentAnimal].elements[0];
 

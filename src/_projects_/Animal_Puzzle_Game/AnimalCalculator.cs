@@ -124,7 +124,7 @@ public class AnimalCalculator : MonoBehaviour {
                     shouldContinue = false;
                 }
                 else {
-                    shouldContinue = !hasTrecereAdition(nr1, nr2);
+                    shouldContinue = !hasTrecereAddition(nr1, nr2);
                 }
             }
             sign.setCurrentChildIndex(0);
@@ -150,7 +150,7 @@ public class AnimalCalculator : MonoBehaviour {
                     shouldContinue = false;
                 }
                 else {
-                    shouldContinue = !hasTrecereAdition(result, nr2);
+                    shouldContinue = !hasTrecereAddition(result, nr2);
                 }
             }
             sign.setCurrentChildIndex(1);
@@ -168,7 +168,7 @@ public class AnimalCalculator : MonoBehaviour {
 
     }
 
-    private bool hasTrecereAdition(int nr1, int nr2) {
+    private bool hasTrecereAddition(int nr1, int nr2) {
         char[] nr1Chars = nr1.ToString().ToCharArray();
         char[] nr2Chars = nr2.ToString().ToCharArray();
 

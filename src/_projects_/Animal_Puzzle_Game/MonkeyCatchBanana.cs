@@ -190,14 +190,14 @@ public class MonkeyCatchBanana : MainGameScript {
         GameObject fallingObject = Instantiate(fallinObjectPrefab, GetFallingObjectCoord(), Quaternion.identity);
         var fallingObjectSeq = fallingObject.GetComponent<ObjectSequence>();
         fallingObjectSeq.setCurrentChildIndex(Random.Range(0, fallingObjectSeq.children.Length));
-        fallingObject.transform.DOMoveY(-6.5f, fallingSpeed).SetEase(Ease.Linear).OnComplete(() => DestroyFallinObject(fallingObject));
+        fallingObject.transform.DOMoveY(-6.5f, fallingSpeed).SetEase(Ease.Linear).OnComplete(() => DestroyFallingObject(fallingObject));
     }
 
     private Vector3 GetFallingObjectCoord() {
         return new Vector3(Random.Range(leftLimit, rightLimit), 6.27f, 0);
     }
 
-    private void DestroyFallinObject(GameObject fallingObject) {
+    private void DestroyFallingObject(GameObject fallingObject) {
         Destroy(fallingObject);
     }
 }

@@ -26,7 +26,7 @@ public class KitchenStuffOrdering : DetectiveGameBaseClass
 	public Transform[] bottlePositions;
 	public GameObject okButton;
 	public bool canClick;
-	private Randomizer rndBootle;
+	private Randomizer rndBottle;
 	private Randomizer rndBottleType;
 	private int currentBottle = 0;
 	
@@ -53,7 +53,7 @@ public class KitchenStuffOrdering : DetectiveGameBaseClass
 		badFXClip = sManager.addSound(badFX, "SFX");
 		clickFXClip = sManager.addSound(clickFX, "SFX");
 		sManager.Play(bgClip).loop = true;
-		rndBootle = new Randomizer(1, bottlePrefabs.Length);
+		rndBottle = new Randomizer(1, bottlePrefabs.Length);
 		okButton.GetOrAddComponent<MouseEventSystem>().MouseEvent += OkButtonClicked;
 		putQ();
 	}
@@ -113,7 +113,7 @@ public class KitchenStuffOrdering : DetectiveGameBaseClass
 
 	private void GoodEffectDone(ParticleSystemEvent target)
 	{
-		if (!rndBootle.randomRule.hasNumbersLeft())
+		if (!rndBottle.randomRule.hasNumbersLeft())
 		{
 			Debug.Log("END GAME GOOD");
 			die();
@@ -135,7 +135,7 @@ public class KitchenStuffOrdering : DetectiveGameBaseClass
 		canOKClick = true;
 		instantiatedBottles = new GameObject[bottlePositions.Length];
 		clickedSprites = new GameObject[bottlePositions.Length];
-		currentBottle = rndBootle.getRandom(false)-1;
+		currentBottle = rndBottle.getRandom(false)-1;
 		for (int i = 0; i < instantiatedBottles.Length; i++)
 		{
 			instantiatedBottles[i] = Instantiate(bottlePrefabs[currentBottle],bottlePositions[i].position,Quaternion.identity);

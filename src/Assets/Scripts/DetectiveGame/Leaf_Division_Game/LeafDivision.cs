@@ -38,7 +38,7 @@ public class LeafDivision : DetectiveGameBaseClass {
 	
 	public Stopwatch stopWatch;
 	
-	public int SemiRanomd { get; private set; }
+	public int SemiRandom { get; private set; }
 	
 	//Private variable
 	private bool canClick = false; // cnat click

@@ -165,7 +165,7 @@ public class TileMahjong : MonoBehaviour {
 
         if (type == MouseEventType.DOWN) {
 
-            DoClickStuff(0, target);
+            TileClicked(0, target);
         }
     }
 
@@ -175,11 +175,11 @@ public class TileMahjong : MonoBehaviour {
         }
 
         if (type == MouseEventType.DOWN) {
-            DoClickStuff(1, target);
+            TileClicked(1, target);
         }
     }
 
-    void DoClickStuff(int layerIndex, GameObject target) {
+    void TileClicked(int layerIndex, GameObject target) {
         int tileIndex = System.Array.IndexOf(layerIndex == 0 ? tiles0 : tiles1, target);
         TileController[] controllers = layerIndex == 0 ? tileLayer0Controllers : tileLayer1Controllers;
 

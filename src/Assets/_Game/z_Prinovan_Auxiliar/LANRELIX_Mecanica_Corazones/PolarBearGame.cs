@@ -84,7 +84,7 @@ public class PolarBearGame : MainGameScript {
 		{
 			for(int j = 0; j < grid.cols; j ++)
 			{
-				grid[i][j].GetOrAddComponent<MouseEventSystem>().MouseEvent += GridSqureClick;
+				grid[i][j].GetOrAddComponent<MouseEventSystem>().MouseEvent += GridSquareClick;
 				ObjectSequence o = grid[i][j].GetComponent<ObjectSequence>();
 				o.setCurrentChildIndex(UnityEngine.Random.Range(0, o.children.Length));
 			}
@@ -99,7 +99,7 @@ public class PolarBearGame : MainGameScript {
 		target.transform.localPosition = Vector3.zero;
 	}
 	
-	private void GridSqureClick(GameObject target, MouseEventType type)
+	private void GridSquareClick(GameObject target, MouseEventType type)
 	{
 		if(!this.canClick)
 		{
@@ -170,7 +170,7 @@ public class PolarBearGame : MainGameScript {
 				this.isHappy = true;
 				int addNumber = hit.GetComponent<ObjectSequence>().CurrentChildIndex;
 				Destroy(hit.gameObject);
-				if(ChanegBearNumber(addNumber))
+				if(ChangeBearNumber(addNumber))
 				{
 					return true;
 				}
@@ -180,7 +180,7 @@ public class PolarBearGame : MainGameScript {
 				this.isSad = true;
 				int subtractNumber = hit.GetComponent<ObjectSequence>().CurrentChildIndex;
 				Destroy(hit.gameObject);
-				if(ChanegBearNumber(-1 * subtractNumber))
+				if(ChangeBearNumber(-1 * subtractNumber))
 				{
 					return true;
 				}
@@ -337,10 +337,10 @@ public class PolarBearGame : MainGameScript {
 			}
 		}
 		this.bearWalk.SetActive(false);
-		this.ChanegBearNumber(-1);
+		this.ChangeBearNumber(-1);
 	}
 
-	private bool ChanegBearNumber(int amountToIncrease)
+	private bool ChangeBearNumber(int amountToIncrease)
 	{
 		int currentNumber = 0;
 		if(this.bearNumbers[0].gameObject.activeSelf)

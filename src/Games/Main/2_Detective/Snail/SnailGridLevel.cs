@@ -73,7 +73,7 @@ public class SnailGridLevel : MonoBehaviour
 			for (int j = 0; j < grid.cols; j++)
 			{
 				MouseEventSystem mCollider = grid[i][j].GetOrAddComponent<MouseEventSystem>();
-				mCollider.MouseEvent += GridSqureClick;
+				mCollider.MouseEvent += GridSquareClick;
 			}
 		}
 		var coordClass2 = homePortal.GetComponent<SnailGridCoord>();
@@ -87,7 +87,7 @@ public class SnailGridLevel : MonoBehaviour
 		Invoke("putQ",1.02f);
 	}
 
-	private void GridSqureClick(GameObject target, MouseEventType type)
+	private void GridSquareClick(GameObject target, MouseEventType type)
 	{
 		if (type == MouseEventType.DOWN)
 		{
@@ -381,7 +381,7 @@ public class SnailGridLevel : MonoBehaviour
 			for (int j = 0; j < grid.cols; j++)
 			{
 				MouseEventSystem mCollider = grid[i][j].GetOrAddComponent<MouseEventSystem>();
-				mCollider.MouseEvent -= GridSqureClick;
+				mCollider.MouseEvent -= GridSquareClick;
 			}
 		}
 	}

@@ -3,6 +3,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
-public class LabelNouseEvent : GenericMouseEvent<LabeledWord> {
+public class LabelMouseEvent : GenericMouseEvent<LabeledWord> {
 
 }
