@@ -192,14 +192,14 @@ public class ButterflyWords : DetectiveGameBaseClass
 		rndButterfly = new Randomizer (1, 4, false);
 
 		int stayedButterflyIndex = otherIndex == 0 ? 1 : 0;
-		int stayedButterflyIndex2 = currentButterflies [stayedButterflyIndex].GetComponent<ObjectSequence> ().CurrentChildIndex;
+		int stayedButterflyChildIndex = currentButterflies [stayedButterflyIndex].GetComponent<ObjectSequence> ().CurrentChildIndex;
 
 		int tempIndex;
 
 		do {
 			tempIndex = rndButterfly.getRandom(false) - 1;
 		}
-		while (tempIndex == stayedButterflyIndex2);
+		while (tempIndex == stayedButterflyChildIndex);
 
 		currentButterflies [otherIndex] = Instantiate (butterflyPrefab, spawnPoints [otherIndex].position, Quaternion.identity);
 		currentButterflies [otherIndex].GetComponent<ObjectSequence> ().setCurrentChildIndex (tempIndex);

@@ -266,13 +266,13 @@ public class AnimalBuilder : DetectiveGameBaseClass {
                 int k = rng.Next(i + 1);
                 //2 auxiliar values for initial and random positions
                 var rndGO = animalTextParts[currentAnimal].elements[i];
-                var go = animalTextParts[currentAnimal].elements[i].transform.position;
+                var initialPosition = animalTextParts[currentAnimal].elements[i].transform.position;
 
                 //swap positions
                 animalTextParts[currentAnimal].elements[i].transform.position = animalTextParts[currentAnimal].elements[k].transform.position;
                 animalTextParts[currentAnimal].elements[i] = animalTextParts[currentAnimal].elements[k];
 
-                animalTextParts[currentAnimal].elements[k].transform.position = go;
+                animalTextParts[currentAnimal].elements[k].transform.position = initialPosition;
                 animalTextParts[currentAnimal].elements[k] = rndGO;
             }
         } while (animalTextParts[currentAnimal].elements[0] == oldFirstObj);

@@ -199,11 +199,11 @@ public class NumberPuzzle : DetectiveGameBaseClass {
 				DOTween.KillAll(false);
 				if(this.cubes != null)
 				{
-					foreach(GameObject i in this.cubes)
+					foreach(GameObject cube in this.cubes)
 					{
-						if(i != null)
+						if(cube != null)
 						{
-							Destroy(i);
+							Destroy(cube);
 						}
 					}
 				}

@@ -75,15 +75,15 @@ public class DoubleTrouble : MonoBehaviour {
 
         rndObstacle = new Randomizer(1,obstacles[0].GetComponent<ObjectSequence>().children.Length,false);
 
-        foreach (GameObject oldObstacle in obstacles) {
-            oldObstacle.GetOrAddComponent<ColliderEventSystem>().TriggerEntered += ObstacleEntered;
+        foreach (GameObject obstacle in obstacles) {
+            obstacle.GetOrAddComponent<ColliderEventSystem>().TriggerEntered += ObstacleEntered;
 
-            ObjectSequence newObstacle = oldObstacle.GetComponent<ObjectSequence>();
+            ObjectSequence obstacleSequence = obstacle.GetComponent<ObjectSequence>();
                 if (rndObstacle.randomRule.hasNumbersLeft() == false)
                 {
                     rndObstacle.randomRule.Reset();
                 }
-                newObstacle.setCurrentChildIndex(rndObstacle.getRandom(false) - 1);
+                obstacleSequence.setCurrentChildIndex(rndObstacle.getRandom(false) - 1);
         }
 
         ends[0].GetOrAddComponent<ColliderEventSystem>().TriggerEntered += EndEntered;
