@@ -111,8 +111,7 @@ public class MatchVowAndCons : DetectiveGameBaseClass {
 
 	private void MovedToBox() {
 		Vector3 effectPos = new Vector3(boxes[elementSpriteType].transform.position.x, boxes[elementSpriteType].transform.position.y + 1.0f, boxes[elementSpriteType].transform.position.z);
-		ParticleSystemCleaner effect = Instantiate(goodEffectPrefab, effectPos, Quaternion.identity);
-		effect.ParticleSystemDone += GoodEffectDone;
+		Instantiate(goodEffectPrefab, effectPos, Quaternion.identity).ParticleSystemDone += GoodEffectDone;
 		sManager.Play(goodFXClip);
 	}
 

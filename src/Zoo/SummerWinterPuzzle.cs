@@ -161,8 +161,7 @@ public class SummerWinterPuzzle : DetectiveGameBaseClass {
 		if (win) {
 			DOTween.KillAll();
 			sManager.Play(goodFXClip);
-			ParticleSystemCleaner effect = Instantiate(goodEffectPrefab, Vector3.zero, Quaternion.identity);
-			effect.ParticleSystemDone += EndGame;
+			Instantiate(goodEffectPrefab, Vector3.zero, Quaternion.identity).ParticleSystemDone += EndGame;
 		} else {
 			canClick = true;
 		}

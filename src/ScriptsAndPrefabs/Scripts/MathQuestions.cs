@@ -187,8 +187,7 @@ public class MathQuestions : DetectiveGameBaseClass
 			calcNrIndex = 0;
 
 			//decrease life
-			int result = lifeHUD.decreaseLifes();
-			if(result == 0)
+			if(lifeHUD.decreaseLifes() == 0)
 			{
 				Debug.Log("END GAME BAD");
 				die();
@@ -310,8 +309,7 @@ public class MathQuestions : DetectiveGameBaseClass
 			alreadyClicked.Add(target.gameObject);
 
 			//decrease life
-			int result = lifeHUD.decreaseLifes();
-			if(result == 0)
+			if(lifeHUD.decreaseLifes() == 0)
 			{
 				Debug.Log("END GAME BAD");
 				die();

@@ -166,8 +166,7 @@ public class ShootForms : DetectiveGameBaseClass
 		else
 			rnd = rndForm.getRandom(false) - 1;
 
-		ObjectSequence goSeq = go.GetComponent<ObjectSequence>();
-		goSeq.setCurrentChildIndex(rnd);
+		go.GetComponent<ObjectSequence>().setCurrentChildIndex(rnd);
 
 		float time = timeCalc.calcTime(go.transform.position, gun.transform.position);
 
@@ -242,8 +241,7 @@ public class ShootForms : DetectiveGameBaseClass
 				Object.Instantiate(badEffectPrefab, eventTarget.transform.position, Quaternion.identity);
 
 				//decrease life
-				int result = lifeHUD.decreaseLifes();
-				if(result == 0)
+				if(lifeHUD.decreaseLifes() == 0)
 				{
 					Debug.Log("END GAME BAD");
 					die();

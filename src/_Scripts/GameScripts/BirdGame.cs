@@ -101,8 +101,7 @@ public class BirdGame : DetectiveGameBaseClass
 				}
                 else
                 {
-					ParticleSystemCleaner eff = Instantiate(hitFloorEffectPrefab, mainChar.transform.position, Quaternion.identity);
-					eff.ParticleSystemDone += new ParticleSystemEvent.ParticlySystemDoneDelegate(badEffectDone);
+					Instantiate(hitFloorEffectPrefab, mainChar.transform.position, Quaternion.identity).ParticleSystemDone += new ParticleSystemEvent.ParticlySystemDoneDelegate(badEffectDone);
 				}
 			}
 

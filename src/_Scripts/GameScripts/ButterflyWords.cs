@@ -146,8 +146,7 @@ public class ButterflyWords : DetectiveGameBaseClass
 				Debug.Log ("points: " + points);
 				starAndPoints.IncreasePoints (points, pointsToGive / 100f);
 
-				ParticleSystemCleaner effect = Instantiate (goodEffectPrefab, target.transform.position, Quaternion.identity);
-				effect.ParticleSystemDone += new ParticleSystemEvent.ParticlySystemDoneDelegate (GoodEffectDone);
+				Instantiate (goodEffectPrefab, target.transform.position, Quaternion.identity).ParticleSystemDone += new ParticleSystemEvent.ParticlySystemDoneDelegate (GoodEffectDone);
 			} else {
 				target.GetOrAddComponent<MouseEventSystem> ().MouseEvent -= new GenericMouseEvent<GameObject>.MouseDelegate (ButterflyClicked);
 
@@ -159,8 +158,7 @@ public class ButterflyWords : DetectiveGameBaseClass
 					Debug.Log ("END GAME BAD");
 					die ();
 				} else {
-					ParticleSystemCleaner effect = Instantiate (badEffectPrefab, target.transform.position, Quaternion.identity);
-					effect.ParticleSystemDone += new ParticleSystemEvent.ParticlySystemDoneDelegate (BadEffectDone);
+					Instantiate (badEffectPrefab, target.transform.position, Quaternion.identity).ParticleSystemDone += new ParticleSystemEvent.ParticlySystemDoneDelegate (BadEffectDone);
 				}
 			}
 		}

@@ -193,8 +193,7 @@ public class MailShooter : DetectiveGameBaseClass
 			sManager.Play(goodFXClip);
 			askedPerLevel++;
 
-			ParticleSystemCleaner eff = Instantiate(goodEffectPrefab, eventTarget.transform.position, Quaternion.identity);
-			eff.ParticleSystemDone += new ParticleSystemEvent.ParticlySystemDoneDelegate(EffectDone);
+			Instantiate(goodEffectPrefab, eventTarget.transform.position, Quaternion.identity).ParticleSystemDone += new ParticleSystemEvent.ParticlySystemDoneDelegate(EffectDone);
 
 			points = points + pointsToGive;
 			Debug.Log("points: " + points);
@@ -214,8 +213,7 @@ public class MailShooter : DetectiveGameBaseClass
 			}
 			else
 			{
-				ParticleSystemCleaner eff = Instantiate(badEffectPrefab, eventTarget.transform.position, Quaternion.identity);
-				eff.ParticleSystemDone += new ParticleSystemEvent.ParticlySystemDoneDelegate(EffectDone);
+				Instantiate(badEffectPrefab, eventTarget.transform.position, Quaternion.identity).ParticleSystemDone += new ParticleSystemEvent.ParticlySystemDoneDelegate(EffectDone);
 			}
 		}
 	}
@@ -341,8 +339,7 @@ public class MailShooter : DetectiveGameBaseClass
 		Debug.Log("BEE HIT");
 
 		sManager.Play(explosionFXClip);
-		ParticleSystemCleaner eff = Instantiate(explosionEffectPrefab, eventTarget.transform.position, Quaternion.identity);
-		eff.ParticleSystemDone += new ParticleSystemEvent.ParticlySystemDoneDelegate(ExplosionEffectDone);
+		Instantiate(explosionEffectPrefab, eventTarget.transform.position, Quaternion.identity).ParticleSystemDone += new ParticleSystemEvent.ParticlySystemDoneDelegate(ExplosionEffectDone);
 	}
 
 	void ExplosionEffectDone(ParticleSystemEvent target)

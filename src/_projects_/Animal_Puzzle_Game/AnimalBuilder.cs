@@ -178,8 +178,7 @@ public class AnimalBuilder : DetectiveGameBaseClass {
                 Debug.Log("BAD CLICK");
                 sManager.Play(badFXClip);
                 alreadyClicked.Add(target);
-                var lifes = lifeHUD.decreaseLifes();
-                if (lifes == 0) {
+                if (lifeHUD.decreaseLifes() == 0) {
                     Debug.Log("END GAME BAD");
                     die();
                 }

@@ -95,8 +95,7 @@ public class KitchenStuffOrdering : DetectiveGameBaseClass
 			points += pointsToGive;
 			starAndPoints.IncreasePoints(points, (float)pointsToGive / 100);
 			
-			var eGO = Instantiate(goodEffectPrefab,pos,Quaternion.identity); 
-			eGO.ParticleSystemDone += GoodEffectDone;
+			Instantiate(goodEffectPrefab,pos,Quaternion.identity).ParticleSystemDone += GoodEffectDone;
 		}
 		else
 		{

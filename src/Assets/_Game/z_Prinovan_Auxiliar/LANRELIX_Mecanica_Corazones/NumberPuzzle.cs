@@ -276,8 +276,7 @@ public class NumberPuzzle : DetectiveGameBaseClass {
 			this.points += pointsToGiveFinalStage;
 			this.starAndPoints.IncreasePoints(this.points, this.pointsToGiveFinalStage / 100.0f);
 			this.sManager.Play(this.goodFXClip);
-			ParticleSystemCleaner psC = GameObject.Instantiate (this.endEffectPrefab, new Vector3(4.68f, 0, 0), Quaternion.identity);
-			psC.ParticleSystemDone += EndGame;
+			GameObject.Instantiate (this.endEffectPrefab, new Vector3(4.68f, 0, 0), Quaternion.identity).ParticleSystemDone += EndGame;
 		}
 		else
 		{

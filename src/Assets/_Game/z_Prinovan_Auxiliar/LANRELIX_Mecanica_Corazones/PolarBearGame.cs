@@ -156,10 +156,9 @@ public class PolarBearGame : MainGameScript {
 
 	private bool CheckObstacleHit(Transform cellTransform)
 	{
-		Transform t = cellTransform;
-		if (t.childCount > 3)
+		if (cellTransform.childCount > 3)
 		{
-			GameObject hit = t.GetChild(3).gameObject;
+			GameObject hit = cellTransform.GetChild(3).gameObject;
 			string hitName = hit.name;
 			if(hitName.Contains("obstacle"))
 			{

@@ -72,8 +72,7 @@ public class SnailGridLevel : MonoBehaviour
 		{
 			for (int j = 0; j < grid.cols; j++)
 			{
-				MouseEventSystem mCollider = grid[i][j].GetOrAddComponent<MouseEventSystem>();
-				mCollider.MouseEvent += GridSquareClick;
+				grid[i][j].GetOrAddComponent<MouseEventSystem>().MouseEvent += GridSquareClick;
 			}
 		}
 		var coordClass2 = homePortal.GetComponent<SnailGridCoord>();
@@ -170,8 +169,7 @@ public class SnailGridLevel : MonoBehaviour
 				snailCoord.y--;
 				var dir = grid[snailCoord.x][snailCoord.y].transform.position - snail.transform.position;
 				var angle = Mathf.Atan2(dir.y, dir.x)*Mathf.Rad2Deg - 90;
-				Quaternion q = Quaternion.AngleAxis( angle, Vector3.forward );
-				snail.transform.rotation = q;
+				snail.transform.rotation = Quaternion.AngleAxis( angle, Vector3.forward );
 				snail.transform.parent = grid[snailCoord.x][snailCoord.y].transform;
 				snailAnimator.Play("walking_snail", 0);
 				mainScript.sManager.Play(mainScript.clickFXClip);
@@ -203,8 +201,7 @@ public class SnailGridLevel : MonoBehaviour
 				snailCoord.y++;
 				var dir = grid[snailCoord.x][snailCoord.y].transform.position - snail.transform.position;
 				var angle = Mathf.Atan2(dir.y, dir.x)*Mathf.Rad2Deg - 90;
-				Quaternion q = Quaternion.AngleAxis( angle, Vector3.forward );
-				snail.transform.rotation = q;
+				snail.transform.rotation = Quaternion.AngleAxis( angle, Vector3.forward );
 				snail.transform.parent = grid[snailCoord.x][snailCoord.y].transform;
 				snailAnimator.Play("walking_snail", 0);
 				mainScript.sManager.Play(mainScript.clickFXClip);
@@ -236,8 +233,7 @@ public class SnailGridLevel : MonoBehaviour
 				snailCoord.x--;
 				var dir = grid[snailCoord.x][snailCoord.y].transform.position - snail.transform.position;
 				var angle = Mathf.Atan2(dir.y, dir.x)*Mathf.Rad2Deg - 90;
-				Quaternion q = Quaternion.AngleAxis( angle, Vector3.forward );
-				snail.transform.rotation = q;
+				snail.transform.rotation = Quaternion.AngleAxis( angle, Vector3.forward );
 				snail.transform.parent = grid[snailCoord.x][snailCoord.y].transform;
 				snailAnimator.Play("walking_snail", 0);
 				mainScript.sManager.Play(mainScript.clickFXClip);
@@ -269,8 +265,7 @@ public class SnailGridLevel : MonoBehaviour
 				snailCoord.x++;
 				var dir = grid[snailCoord.x][snailCoord.y].transform.position - snail.transform.position;
 				var angle = Mathf.Atan2(dir.y, dir.x)*Mathf.Rad2Deg - 90;
-				Quaternion q = Quaternion.AngleAxis( angle, Vector3.forward );
-				snail.transform.rotation = q;
+				snail.transform.rotation = Quaternion.AngleAxis( angle, Vector3.forward );
 				snail.transform.parent = grid[snailCoord.x][snailCoord.y].transform;
 				snailAnimator.Play("walking_snail", 0);
 				mainScript.sManager.Play(mainScript.clickFXClip);
@@ -294,8 +289,7 @@ public class SnailGridLevel : MonoBehaviour
 		}
 		else
 		{
-			var child = grid[snailCoord.x][snailCoord.y].transform.GetChild(0);
-			child.gameObject.SetActive(true);
+			grid[snailCoord.x][snailCoord.y].transform.GetChild(0).gameObject.SetActive(true);
 			if (foundCabbageOrPortal != null)
 			{
 				if (foundCabbageOrPortal.name.Contains("cabbage"))
@@ -319,8 +313,7 @@ public class SnailGridLevel : MonoBehaviour
 					canClick = false;
 					snailAnimator.Play("dispare_snail", 0);
 					mainScript.sManager.Play(mainScript.goodFXClip);
-					var go = Instantiate(goodEffectPrefab,foundCabbageOrPortal.transform.position,Quaternion.identity);
-					go.ParticleSystemDone += GoodEffectDone;
+					Instantiate(goodEffectPrefab,foundCabbageOrPortal.transform.position,Quaternion.identity).ParticleSystemDone += GoodEffectDone;
 				}
 			}
 		}
@@ -353,8 +346,7 @@ public class SnailGridLevel : MonoBehaviour
 		snailCoord.y = initialYCoord;
 		snail.transform.parent = grid[initialXCoord][initialYCoord].transform;
 		snail.transform.localPosition = Vector3.zero;
-		var child1 = grid[snailCoord.x][snailCoord.y].transform.GetChild(0);
-		child1.gameObject.SetActive(true);
+		grid[snailCoord.x][snailCoord.y].transform.GetChild(0).gameObject.SetActive(true);
 		
 		snailAnimator.Play("apare_snail", 0);
 		Invoke("putQ",1.02f);
@@ -380,8 +372,7 @@ public class SnailGridLevel : MonoBehaviour
 		{
 			for (int j = 0; j < grid.cols; j++)
 			{
-				MouseEventSystem mCollider = grid[i][j].GetOrAddComponent<MouseEventSystem>();
-				mCollider.MouseEvent -= GridSquareClick;
+				grid[i][j].GetOrAddComponent<MouseEventSystem>().MouseEvent -= GridSquareClick;
 			}
 		}
 	}
