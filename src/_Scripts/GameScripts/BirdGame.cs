@@ -53,7 +53,7 @@ public class BirdGame : DetectiveGameBaseClass
 
 		mainChar.dead = true;
 
-		mainChar.gameObject.AddComponent<ColliderEventSystem>().TriggerEntered += new ColliderEventSystem.ColliderDelegate(hitSeed);
+		mainChar.gameObject.AddComponent<ColliderEventSystem>().TriggerEntered += hitSeed;
 
 		Invoke ("StartGame", 0.5f);
 	}
@@ -101,7 +101,7 @@ public class BirdGame : DetectiveGameBaseClass
 				}
                 else
                 {
-					Instantiate(hitFloorEffectPrefab, mainChar.transform.position, Quaternion.identity).ParticleSystemDone += new ParticleSystemEvent.ParticlySystemDoneDelegate(badEffectDone);
+					Instantiate(hitFloorEffectPrefab, mainChar.transform.position, Quaternion.identity).ParticleSystemDone += badEffectDone;
 				}
 			}
 

@@ -100,11 +100,11 @@ public class ButterflyWords : DetectiveGameBaseClass
 		for (int i = 0; i < currentButterflies.Length; i++)
         {
 			currentButterflies [i].GetComponent<ObjectSequence> ().CurrentChild.GetComponent<Animator> ().enabled = false;
-			currentButterflies [i].GetOrAddComponent<MouseEventSystem> ().MouseEvent += new GenericMouseEvent<GameObject>.MouseDelegate (ButterflyClicked);
+			currentButterflies [i].GetOrAddComponent<MouseEventSystem> ().MouseEvent += ButterflyClicked;
 
 			bubbles [i].GetComponent<ObjectSequence> ().setCurrentChildIndex (0);
 			bubbles [i].gameObject.SetActive (true);
-			bubbles [i].GetOrAddComponent<MouseEventSystem> ().MouseEvent += new GenericMouseEvent<GameObject>.MouseDelegate (ButterflyClicked);
+			bubbles [i].GetOrAddComponent<MouseEventSystem> ().MouseEvent += ButterflyClicked;
 
 			texts [i].gameObject.SetActive (true);
 
@@ -139,16 +139,16 @@ public class ButterflyWords : DetectiveGameBaseClass
 
 				otherIndex = clickedButterflyIndex == 0 ? 1 : 0;
 
-				currentButterflies [otherIndex].GetOrAddComponent<MouseEventSystem> ().MouseEvent -= new GenericMouseEvent<GameObject>.MouseDelegate (ButterflyClicked);
+				currentButterflies [otherIndex].GetOrAddComponent<MouseEventSystem> ().MouseEvent -= ButterflyClicked;
 				bubbles [clickedButterflyIndex].GetComponent<ObjectSequence> ().setCurrentChildIndex (2);
 
 				points += pointsToGive;
 				Debug.Log ("points: " + points);
 				starAndPoints.IncreasePoints (points, pointsToGive / 100f);
 
-				Instantiate (goodEffectPrefab, target.transform.position, Quaternion.identity).ParticleSystemDone += new ParticleSystemEvent.ParticlySystemDoneDelegate (GoodEffectDone);
+				Instantiate (goodEffectPrefab, target.transform.position, Quaternion.identity).ParticleSystemDone += GoodEffectDone;
 			} else {
-				target.GetOrAddComponent<MouseEventSystem> ().MouseEvent -= new GenericMouseEvent<GameObject>.MouseDelegate (ButterflyClicked);
+				target.GetOrAddComponent<MouseEventSystem> ().MouseEvent -= ButterflyClicked;
 
 				Debug.Log ("BAD CLICK");
 				sManager.Play (badFXClip);
@@ -158,7 +158,7 @@ public class ButterflyWords : DetectiveGameBaseClass
 					Debug.Log ("END GAME BAD");
 					die ();
 				} else {
-					Instantiate (badEffectPrefab, target.transform.position, Quaternion.identity).ParticleSystemDone += new ParticleSystemEvent.ParticlySystemDoneDelegate (BadEffectDone);
+					Instantiate (badEffectPrefab, target.transform.position, Quaternion.identity).ParticleSystemDone += BadEffectDone;
 				}
 			}
 		}

@@ -193,7 +193,7 @@ public class MailShooter : DetectiveGameBaseClass
 			sManager.Play(goodFXClip);
 			askedPerLevel++;
 
-			Instantiate(goodEffectPrefab, eventTarget.transform.position, Quaternion.identity).ParticleSystemDone += new ParticleSystemEvent.ParticlySystemDoneDelegate(EffectDone);
+			Instantiate(goodEffectPrefab, eventTarget.transform.position, Quaternion.identity).ParticleSystemDone += EffectDone;
 
 			points = points + pointsToGive;
 			Debug.Log("points: " + points);
@@ -213,7 +213,7 @@ public class MailShooter : DetectiveGameBaseClass
 			}
 			else
 			{
-				Instantiate(badEffectPrefab, eventTarget.transform.position, Quaternion.identity).ParticleSystemDone += new ParticleSystemEvent.ParticlySystemDoneDelegate(EffectDone);
+				Instantiate(badEffectPrefab, eventTarget.transform.position, Quaternion.identity).ParticleSystemDone += EffectDone;
 			}
 		}
 	}
@@ -309,7 +309,7 @@ public class MailShooter : DetectiveGameBaseClass
 
 		GameObject bee = Instantiate(beePrefab, beeSpawn, Quaternion.identity);
 
-		bee.GetOrAddComponent<ColliderEventSystem>().ColliderEntered += new ColliderEventSystem.ColliderDelegate(BeeColliderEntered);
+		bee.GetOrAddComponent<ColliderEventSystem>().ColliderEntered += BeeColliderEntered;
 
 		if(randomIndex == 1)
         {
@@ -339,7 +339,7 @@ public class MailShooter : DetectiveGameBaseClass
 		Debug.Log("BEE HIT");
 
 		sManager.Play(explosionFXClip);
-		Instantiate(explosionEffectPrefab, eventTarget.transform.position, Quaternion.identity).ParticleSystemDone += new ParticleSystemEvent.ParticlySystemDoneDelegate(ExplosionEffectDone);
+		Instantiate(explosionEffectPrefab, eventTarget.transform.position, Quaternion.identity).ParticleSystemDone += ExplosionEffectDone;
 	}
 
 	void ExplosionEffectDone(ParticleSystemEvent target)
@@ -362,7 +362,7 @@ public class MailShooter : DetectiveGameBaseClass
 	{
 		yield return new WaitForSeconds(waitTime);
 
-		bee.GetComponent<ColliderEventSystem>().ColliderEntered -= new ColliderEventSystem.ColliderDelegate(BeeColliderEntered);
+		bee.GetComponent<ColliderEventSystem>().ColliderEntered -= BeeColliderEntered;
 		Destroy(bee);
 	}
 
