@@ -148,7 +148,7 @@ public class MatchVowAndCons : DetectiveGameBaseClass {
 		canClick = false;
 		element.DOMoveY(-7.67f, moveSpeed).SetEase(Ease.Linear);
 		if (asked >= toAsk) {
-			if (points > 50) {
+			if (points > MinimumGoodPointsThreshold) {
 				Debug.Log("END GAME GOOD");
 				die();
 			} else {
