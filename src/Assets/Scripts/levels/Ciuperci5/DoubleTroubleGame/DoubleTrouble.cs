@@ -242,7 +242,7 @@ public class DoubleTrouble : MonoBehaviour {
             Debug.Log("END REACHED");
             Instantiate(goodEffectPrefab, ends[1].transform.position,Quaternion.identity);
             mainScript.sManager.Play(mainScript.goodFXClip);
-            Instantiate(goodEffectPrefab, eventTarget.transform.position,Quaternion.identity).ParticleSystemDone += GoodEffectDone; ;
+            Instantiate(goodEffectPrefab, eventTarget.transform.position,Quaternion.identity).ParticleSystemDone += GoodEffectDone;
         }
     }
 
