@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using EduUtils.Visual;
 using Xunit;
@@ -56,12 +58,19 @@ public class NumberPuzzleTests {
 		Player.Click(first.CurrentChild.name == "part_0_0" ? "cell_0_1" : "cell_0_0");
 		Player.Wait(1);
 		Assert.Equal(start, first.transform.position);
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
 		foreach (ObjectSequence piece in game.pieces) {
 			string part = piece.CurrentChild.name;
-			if (piece != first) Player.Click(part);
+			if (piece != first) {
+				// a placed piece is no longer chosen: a cell clicked before the next piece is no wrong placement
+				Player.Click(part.Replace("part", "cell"));
+				Player.Click(part);
+			}
 			Player.Click(part.Replace("part", "cell"));
 			Player.Wait(1.1f);
 		}
+		Assert.DoesNotContain("BAD CLICK", log.ToString());
 		Assert.Equal(GameObject.Find("cell_0_0").transform.position, GameObject.Find("part_0_0").transform.position);
 		Player.Wait(1.5f);
 		Assert.True(game.gameIsDead);

@@ -256,6 +256,7 @@ public class NumberPuzzle : DetectiveGameBaseClass {
 						this.canClick = false;
 						this.currentLvl2Clicked.GetComponent<ObjectSequence>().CurrentChild.GetComponent<SpriteRenderer>().color = Color.white;
 						this.currentLvl2Clicked.transform.DOMove(target.transform.position, 1.0f).SetEase(Ease.Linear).OnComplete(this.PieceMoveDone);
+						this.currentLvl2Clicked = null;
 					}
 					else
 					{
