@@ -64,13 +64,15 @@ public class FloatMyTurtleTests {
 	}
 
 	[Fact]
-	public void WordRuleAsksEachWordOnceUnlessTheSameLetterComesAgain() {
+	public void WordRuleAsksEachWordOnceAndTurnsFromALetterThatCameTwice() {
 		WordRandomRule rule = new WordRandomRule(0, 2, new List<string> { "m", "n", "m" }, 1);
 		rule.addBlock(0);
 		Assert.True(rule.IsBlocked(0));
+		Assert.False(rule.IsBlocked(2));
 		Assert.Equal(2, rule.getNumbersLeft());
 		rule.addBlock(2);
-		Assert.False(rule.IsBlocked(0));
+		Assert.True(rule.IsBlocked(0));
+		Assert.False(rule.IsBlocked(1));
 		rule.addBlock(1);
 		Assert.True(rule.IsBlocked(0));
 		Assert.False(rule.hasNumbersLeft());
@@ -81,5 +83,11 @@ public class FloatMyTurtleTests {
 		rule.Reset();
 		Assert.False(rule.IsBlocked(2));
 		Assert.Equal(3, rule.getNumbersLeft());
+		rule = new WordRandomRule(0, 3, new List<string> { "m", "m", "n", "m" }, 1);
+		rule.addBlock(2);
+		rule.addBlock(0);
+		rule.addBlock(1);
+		// only an m is left to ask: it is not blocked for being an m
+		Assert.False(rule.IsBlocked(3));
 	}
 }

@@ -35,17 +35,17 @@ public class WordRandomRule : IRandomizerRule<int>
 		}
 		
 		var nrLeftInList = 0;
-		foreach(var s in referenceList)
+		for (var i = 0; i < referenceList.Count; i++)
 		{
-			if (s != lastSelection)
+			if (referenceList[i] != lastSelection && !asked.Contains(i))
 				nrLeftInList++;
 		}
 		
 		if (nrLeftInList == 0)
 			return asked.Contains(arg);
 		
-		if (UnityEngine.Random.Range(0f, 1f) <= badLuckStep)
-			return false;
+		if (UnityEngine.Random.Range(0f, 1f) <= badLuckFloat)
+			return asked.Contains(arg) || referenceList[arg] == lastSelection;
 		return asked.Contains(arg);
 	}
 
