@@ -51,6 +51,15 @@ public class DoubleTroubleTests {
 	}
 
 	[Fact]
+	public void AButtonHeldIntoAnObstacleComesBackUpOnRelease() {
+		Player.Start("DoubleTroubleLevelManager");
+		Player.Press("up");
+		Player.Wait(0.3f);
+		Player.Release();
+		Assert.True(GameObject.Find("up").transform.Find("normal").gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void ReplayBringsTheLevelBackWithItsStartPoints() {
 		DoubleTroubleLevelManager game = (DoubleTroubleLevelManager)Player.Start("DoubleTroubleLevelManager");
 		Moves(KeyCode.RightArrow, KeyCode.UpArrow);

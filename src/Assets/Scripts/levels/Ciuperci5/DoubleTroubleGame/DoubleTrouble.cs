@@ -206,7 +206,7 @@ public class DoubleTrouble : MonoBehaviour {
     }
 
     private void ButtonClicked(ObjectSequence target, MouseEventType type) {
-        if (!canClick)
+        if (!canClick && type != MouseEventType.UP)
             return;
         if(type == MouseEventType.DOWN || type == MouseEventType.PRESSED) {
             target.setCurrentChildIndex(1);
