@@ -53,6 +53,7 @@ public class TileMahjongTests {
 
 	[Fact]
 	public void BothLevelsClearedFreeingCoveredTilesEndGood() {
+		Assert.Equal(-GameObject.Find("cell_0_2").transform.position.x, GameObject.Find("cell_0_0").transform.position.x);
 		PlayLevel();
 		Assert.Equal("level2(Clone)", game.currentLevel.name);
 		PlayLevel();

@@ -43,7 +43,7 @@ namespace Scenes {
 			grid.rows = rows;
 			grid.cols = cols;
 			for (int r = 0; r < rows; r++) {
-				for (int c = 0; c < cols; c++) Obj("cell_" + r + "_" + c, grid.transform, c * 1.5f - 2.25f, (rows - 1) * 0.75f - r * 1.5f);
+				for (int c = 0; c < cols; c++) Obj("cell_" + r + "_" + c, grid.transform, c * 1.5f - (cols - 1) * 0.75f, (rows - 1) * 0.75f - r * 1.5f);
 			}
 			return grid;
 		}
