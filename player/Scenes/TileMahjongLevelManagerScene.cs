@@ -35,8 +35,8 @@ namespace Scenes {
 			level.gridLayer1 = Grid("layer1", root.transform, 2, cols);
 			List<GameObject>[] tiles = { new List<GameObject>(), new List<GameObject>() };
 			foreach (string pair in pairs) {
-				TileController second = Tile(root, cols, pairs, pair, 4, tiles);
-				Tile(root, cols, pairs, pair, 1, tiles).GetComponent<TilePair>().tilePair = second;
+				TileController second = Tile(root, level.gridLayer0, pairs, pair, 4, tiles);
+				Tile(root, level.gridLayer0, pairs, pair, 1, tiles).GetComponent<TilePair>().tilePair = second;
 			}
 			level.tiles0 = tiles[0].ToArray();
 			level.tiles1 = tiles[1].ToArray();
@@ -48,11 +48,12 @@ namespace Scenes {
 			return level;
 		}
 
-		// the tile whose layer, row and col are at pair[at]
-		private static TileController Tile(GameObject root, int cols, string[] pairs, string pair, int at, List<GameObject>[] tiles) {
+		// the tile whose layer, row and col are at pair[at], on its cell of the grid
+		private static TileController Tile(GameObject root, GridRep grid, string[] pairs, string pair, int at, List<GameObject>[] tiles) {
 			string cell = pair.Substring(at, 3);
 			int layer = cell[0] - '0', row = cell[1] - '0', col = cell[2] - '0';
-			GameObject tile = Obj("tile_" + cell, root.transform, col * 1.5f - (cols - 1) * 0.75f, 0.75f - row * 1.5f);
+			Vector3 place = grid[row][col].transform.localPosition;
+			GameObject tile = Obj("tile_" + cell, root.transform, place.x, place.y);
 			ObjectSequence face = tile.AddComponent<ObjectSequence>();
 			face.children = new[] {
 				Seq("pictures", tile.transform, 0, 0, "apple", "pear", "plum", "fig").gameObject,
